@@ -43,6 +43,6 @@ namespace Office365_Backup_and_Restore
         /// <summary>The signed-in client the CSV form uses for every mailbox.</summary>
         public static IEWSClient client;
         /// <summary>The options window the status forms return to.</summary>
-        public static Form frm_option;
+        public static frm_option frm_option;
     }
 }

@@ -44,8 +44,21 @@ namespace Office365_Backup_and_Restore.Tests
             host.Value.BeginInvoke(action);
         }
 
-        /// <summary>The message boxes open now, with their text.</summary>
-        public static List<Form> boxes()
+        /// <summary>Answers the open file dialog that form opened with path.</summary>
+        public static void open_file(string path)
+        {
+            Form dialog = null;
+            setup.wait_for(() => (dialog = boxes(true).FirstOrDefault(f => f.GetType().Name == "DialogForm")) != null);
+            invoke(() =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(dialog.Controls.OfType<Button>().First(b => b.Text == "Open"), new object[] { EventArgs.Empty });
+            });
+        }
+
+        /// <summary>The message boxes open now (with all, every open window).</summary>
+        public static List<Form> boxes(bool all = false)
         {
             // The worker adds its boxes to OpenForms from its own thread: copy again if that
             // happened during the copy.
@@ -60,7 +73,7 @@ namespace Office365_Backup_and_Restore.Tests
                 {
                 }
             }
-            return open.Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList();
+            return open.Where(f => (all || f.GetType().Name == "MessageBoxForm") && f.Visible).ToList();
         }
 
         public static string text(Form box)
@@ -110,23 +123,33 @@ namespace Office365_Backup_and_Restore.Tests
             throw new TimeoutException("No box said: " + text);
         }
 
-        /// <summary>
-        /// Shows the status form made by make, as the options window does, so that its Load starts
-        /// the worker; runs during while the worker copies; then answers each box with OK until the
-        /// run brings the options window back. Returns the boxes' texts. The status window is
-        /// hidden again at once: the forms write their labels from the worker thread, and Mono's
-        /// libgdiplus is not safe for painting on two threads at a time.
-        /// </summary>
+        /// <summary>Shows the status form made by make, as the options window does.</summary>
         public static List<string> run(Func<Form> make, Action<Form> during = null)
+        {
+            return run(new frm_option(), () =>
+            {
+                Form status = make();
+                status.Show();
+                return status;
+            }, during);
+        }
+
+        /// <summary>
+        /// Runs start on the UI thread, which shows a status form and returns it, so that its Load
+        /// starts the worker; runs during while the worker copies; then answers each box with OK
+        /// until the run brings the options window back. Returns the boxes' texts. The status
+        /// window is hidden again at once: the forms write their labels from the worker thread,
+        /// and Mono's libgdiplus is not safe for painting on two threads at a time.
+        /// </summary>
+        public static List<string> run(frm_option options, Func<Form> start, Action<Form> during = null)
         {
             ManualResetEventSlim back = new ManualResetEventSlim();
             Form status = null;
             invoke(() =>
             {
-                global_var.frm_option = new Form();
-                global_var.frm_option.VisibleChanged += (s, e) => { if (global_var.frm_option.Visible) back.Set(); };
-                status = make();
-                status.Show();
+                global_var.frm_option = options;
+                options.VisibleChanged += (s, e) => { if (options.Visible) back.Set(); };
+                status = start();
                 status.Hide();
             });
             if (during != null)
@@ -146,7 +169,7 @@ namespace Office365_Backup_and_Restore.Tests
             invoke(() =>
             {
                 status.Dispose();
-                global_var.frm_option.Dispose();
+                options.Dispose();
             });
             return texts;
         }
