@@ -330,9 +330,7 @@ namespace Office365_Backup_and_Restore
                     if (global_var.split == true)
                     {
                         long spt;
-                        // FileInfo.Length throws FileNotFoundException when no file exists at this
-                        // path, and that leaves DoWork.
-                        FileInfo f1 = new FileInfo(global_var.save_path + global_var.user_name + ".pst");
+                        FileInfo f1 = new FileInfo(global_var.save_path + itam + ".pst");
                         long pstfl = f1.Length;
 
                         // split_size holds text such as "500 MB" or "2 GB". Replace leaves a
@@ -359,7 +357,7 @@ namespace Office365_Backup_and_Restore
                         if (pstfl >= spt)
                         {
 
-                            string filePath = @global_var.save_path + global_var.user_name + ".pst";
+                            string filePath = @global_var.save_path + itam + ".pst";
 
                             using (PersonalStorage pst = PersonalStorage.FromFile(filePath))
                             {
@@ -370,7 +368,7 @@ namespace Office365_Backup_and_Restore
 
                             // The unsplit file is deleted only after the using block has closed
                             // it; deleting it while open would throw.
-                            System.IO.File.Delete(@global_var.save_path + global_var.user_name + ".pst");
+                            System.IO.File.Delete(@global_var.save_path + itam + ".pst");
                         }
                     }
                     MessageBox.Show("Backup process is compeleted", "Office 365 Backup & Restore", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -585,12 +583,10 @@ namespace Office365_Backup_and_Restore
                             prgrsbr_overall.Maximum = folderInfoCollection.Count;
                             prgrsbr_overall.Value = j;
                             global_var.count_val = 0;
-                            // Walks the whole folder tree into fc and drives the item bar with it.
-                            // fc is replaced right after, so each top-level folder starts from an
-                            // empty collection.
+                            // Walks the folder and its subfolders into fc and drives the item bar with
+                            // it. fc is backed up below and then replaced, so each top-level folder
+                            // starts from an empty collection.
                             ListSubFolders(global_var.client, folderInfo);
-
-                            fc = new ExchangeFolderInfoCollection();
 
 
                             // count_val gets the zero-based position of this folder among the
@@ -601,10 +597,11 @@ namespace Office365_Backup_and_Restore
                             // below throws, and that exception leaves DoWork.
                             try
                             {
-                                global_var.client.Backup(folderInfoCollection, savePath + folderInfo.DisplayName + ".pst", BackupOptions.None);
+                                global_var.client.Backup(fc, savePath + folderInfo.DisplayName + ".pst", BackupOptions.None);
                             }
                             catch (Exception ex)
                             { }
+                            fc = new ExchangeFolderInfoCollection();
 
                             // MboxrdStorageWriter writes the mboxrd variant of mbox, in which body
                             // lines starting with "From " are escaped with '>'.
@@ -652,8 +649,6 @@ namespace Office365_Backup_and_Restore
                             global_var.count_val = 0;
                             ListSubFolders(global_var.client, folderInfo);
 
-                            fc = new ExchangeFolderInfoCollection();
-
 
                             global_var.count_val = dup_c;
                             dup_c++;
@@ -661,10 +656,11 @@ namespace Office365_Backup_and_Restore
 
                             try
                             {
-                                global_var.client.Backup(folderInfoCollection, savePath + folderInfo.DisplayName + ".pst", BackupOptions.None);
+                                global_var.client.Backup(fc, savePath + folderInfo.DisplayName + ".pst", BackupOptions.None);
                             }
                             catch (Exception ex)
                             { }
+                            fc = new ExchangeFolderInfoCollection();
 
 
 
@@ -1549,7 +1545,7 @@ namespace Office365_Backup_and_Restore
                                     // k never changes, so every call stages its copy as
                                     // tmp\attachment0.pdf. attachment() deletes that copy first,
                                     // so these calls must stay one at a time.
-                                    attachment(exportPath + subject_val1.ToString(), att_file_name, "attachment" + k);
+                                    attachment(exportPath + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1624,7 +1620,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + subject_val1.ToString() + "-" + s_d1, att_file_name, "attachment" + k);
+                                    attachment(exportPath + subject_val1.ToString() + "-" + s_d1 + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1701,7 +1697,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1, att_file_name, "attachment" + k);
+                                    attachment(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1783,7 +1779,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1, att_file_name, "attachment" + k);
+                                    attachment(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1859,7 +1855,7 @@ namespace Office365_Backup_and_Restore
                                 {
 
 
-                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString(), att_file_name, "attachment" + k);
+                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1936,7 +1932,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString(), att_file_name, "attachment" + k);
+                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -2011,7 +2007,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString(), att_file_name, "attachment" + k);
+                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -2087,7 +2083,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + s_d1 + "-" + subject_val1.ToString(), att_file_name, "attachment" + k);
+                                    attachment(exportPath + s_d1 + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -2509,17 +2505,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml"))
+                        if (File.Exists(exportPath + subject_val1.ToString() + "-" + s_d1 + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml");
+                            msg.Save(exportPath + subject_val1.ToString() + "-" + s_d1 + ".eml");
                         }
 
                         j++;
@@ -2557,17 +2553,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml"))
+                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml");
+                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml");
                         }
 
                         j++;
@@ -2633,17 +2629,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + subject_val1.ToString() + ".eml"))
+                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + subject_val1.ToString() + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml");
                         }
 
                         j++;
@@ -2656,7 +2652,19 @@ namespace Office365_Backup_and_Restore
                         String s_d1 = msg.Date.ToString("yyyy/MM/dd");
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
                         
-                        msg.Save(exportPath + s_d1 + "-" + subject_val1.ToString() + ".eml");
+                        int i1 = 0;
+                        if (File.Exists(exportPath + s_d1 + "-" + subject_val1.ToString() + ".eml"))
+                        {
+                            i1 = 1;
+                            while (File.Exists(exportPath + s_d1 + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
+                                i1++;
+
+                            msg.Save(exportPath + s_d1 + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
+                        }
+                        else
+                        {
+                            msg.Save(exportPath + s_d1 + "-" + subject_val1.ToString() + ".eml");
+                        }
 
                         j++;
 

@@ -217,6 +217,7 @@ namespace Office365_Backup_and_Restore
             this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
             this.exitToolStripMenuItem.Size = new System.Drawing.Size(92, 22);
             this.exitToolStripMenuItem.Text = "Exit";
+            this.exitToolStripMenuItem.Click += new System.EventHandler(this.btn_EXIT_Click);
             // 
             // helpToolStripMenuItem
             // 
@@ -234,6 +235,7 @@ namespace Office365_Backup_and_Restore
             this.aboutUsToolStripMenuItem.Name = "aboutUsToolStripMenuItem";
             this.aboutUsToolStripMenuItem.Size = new System.Drawing.Size(150, 22);
             this.aboutUsToolStripMenuItem.Text = "About Us";
+            this.aboutUsToolStripMenuItem.Click += new System.EventHandler(this.btn_ABOUT_Click);
             // 
             // helpContentsToolStripMenuItem
             // 
@@ -241,6 +243,7 @@ namespace Office365_Backup_and_Restore
             this.helpContentsToolStripMenuItem.Name = "helpContentsToolStripMenuItem";
             this.helpContentsToolStripMenuItem.Size = new System.Drawing.Size(150, 22);
             this.helpContentsToolStripMenuItem.Text = "Help Contents";
+            this.helpContentsToolStripMenuItem.Click += new System.EventHandler(this.btn_HELP_Click);
             // 
             // panel2
             // 

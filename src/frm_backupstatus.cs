@@ -29,7 +29,7 @@ namespace Office365_Backup_and_Restore
         bool stop = false;
         /// <summary>
         /// Counts the selected folders reached in the MSG, EMLX, EML, MBOX and PDF paths, and
-        /// drives the overall bar there. It is never reset on this form.
+        /// drives the overall bar there. Each of them resets it where it sets up the overall bar.
         /// </summary>
         int prgs = 0;
         /// <summary>
@@ -286,6 +286,7 @@ namespace Office365_Backup_and_Restore
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, domain);
                 ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 prgrsbr_overall.Minimum = 0;
+                prgs = 0;
                 prgrsbr_overall.Maximum = global_var.arr.Count();
                 string uri = client.GetMailboxInfo().RootUri;
                 // Only the top-level folders under the mailbox root are listed here. Deeper
@@ -342,6 +343,7 @@ namespace Office365_Backup_and_Restore
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);               
                 lbl_foldercnt.Text = global_var.arr.Count.ToString();
                 prgrsbr_overall.Minimum = 0;
+                prgs = 0;
                 prgrsbr_overall.Maximum = global_var.arr.Count();
                 foreach (ExchangeFolderInfo folderInfo in folderInfos)
                 {
@@ -390,6 +392,7 @@ namespace Office365_Backup_and_Restore
                 System.IO.Directory.CreateDirectory(global_var.save_path + user_id);
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, domain);
                 prgrsbr_overall.Minimum = 0;
+                prgs = 0;
                 prgrsbr_overall.Maximum = global_var.arr.Count();
                 ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
@@ -441,6 +444,7 @@ namespace Office365_Backup_and_Restore
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);
                 lbl_foldercnt.Text = global_var.arr.Count.ToString();
                 prgrsbr_overall.Minimum = 0;
+                prgs = 0;
                 // The MBOX overall bar is scaled to progress_pst and advanced with prgs, one step
                 // per matching arr entry.
                 prgrsbr_overall.Maximum = global_var.progress_pst;
@@ -570,6 +574,7 @@ namespace Office365_Backup_and_Restore
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);                
                 lbl_foldercnt.Text = global_var.arr.Count.ToString();
                 prgrsbr_overall.Minimum = 0;
+                prgs = 0;
                 prgrsbr_overall.Maximum = global_var.arr.Count();
                 foreach (ExchangeFolderInfo folderInfo in folderInfos)
                 {
@@ -1523,7 +1528,7 @@ namespace Office365_Backup_and_Restore
                                             // The path is passed without ".pdf". attachment()
                                             // appends it, reads the file, and rewrites it with the
                                             // embedded files.
-                                            this.attachment(folder1 + sb.ToString() + "", filename, "attachment" + i);
+                                            this.attachment(folder1 + sb.ToString() + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }
@@ -1571,7 +1576,7 @@ namespace Office365_Backup_and_Restore
                                     {
                                         try
                                         {
-                                            this.attachment(folder1 + sb.ToString() + "-" + dt, filename, "attachment" + i);
+                                            this.attachment(folder1 + sb.ToString() + "-" + dt + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }
@@ -1620,7 +1625,7 @@ namespace Office365_Backup_and_Restore
                                     {
                                         try
                                         {
-                                            this.attachment(folder1 + global_var.user_name + "-" + sb.ToString() + "-" + dt + "", filename, "attachment" + i);
+                                            this.attachment(folder1 + global_var.user_name + "-" + sb.ToString() + "-" + dt + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }
@@ -1669,7 +1674,7 @@ namespace Office365_Backup_and_Restore
                                     {
                                         try
                                         {
-                                            this.attachment(folder1 + global_var.user_name + "-" + sb.ToString() + "-" + dt + "", filename, "attachment" + i);
+                                            this.attachment(folder1 + global_var.user_name + "-" + sb.ToString() + "-" + dt + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }
@@ -1718,7 +1723,7 @@ namespace Office365_Backup_and_Restore
                                     {
                                         try
                                         {
-                                            this.attachment(folder1 + dt + "-" + global_var.user_name + "-" + sb.ToString() + "", filename, "attachment" + i);
+                                            this.attachment(folder1 + dt + "-" + global_var.user_name + "-" + sb.ToString() + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }
@@ -1767,7 +1772,7 @@ namespace Office365_Backup_and_Restore
                                     {
                                         try
                                         {
-                                            this.attachment(folder1 + dt + "-" + global_var.user_name + "-" + sb.ToString() + "", filename, "attachment" + i);
+                                            this.attachment(folder1 + dt + "-" + global_var.user_name + "-" + sb.ToString() + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }
@@ -1816,7 +1821,7 @@ namespace Office365_Backup_and_Restore
                                     {
                                         try
                                         {
-                                            this.attachment(folder1 + dt + "-" + global_var.user_name + "-" + sb.ToString() + "", filename, "attachment" + i);
+                                            this.attachment(folder1 + dt + "-" + global_var.user_name + "-" + sb.ToString() + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }
@@ -1865,7 +1870,7 @@ namespace Office365_Backup_and_Restore
                                     {
                                         try
                                         {
-                                            this.attachment(folder1 + dt + "-" + sb.ToString() + "", filename, "attachment" + i);
+                                            this.attachment(folder1 + dt + "-" + sb.ToString() + (counter > 0 ? "(" + counter.ToString() + ")" : ""), filename, "attachment" + i);
                                         }
                                         catch (Exception ex) { }
                                     }

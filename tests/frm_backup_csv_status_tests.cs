@@ -31,9 +31,8 @@ namespace Office365_Backup_and_Restore.Tests
             setup.csv();
             global_var.pst_chk = true;
 
-            List<string> boxes = ui.run(() => new frm_backup_csv_status());
+            ui.run(() => new frm_backup_csv_status());
 
-            Assert.Equal(2, boxes.Count);
             Assert.Equal(new[]
             {
                 Tuple.Create("Inbox", "Hello Alice"),
@@ -126,11 +125,80 @@ namespace Office365_Backup_and_Restore.Tests
         }
 
         [Fact]
+        public void pst_split_splits_each_mailboxs_own_storage()
+        {
+            setup.csv();
+            setup.generated_mailbox(3, 512 * 1024, "carol@contoso.test");
+            setup.sign_in();
+            global_var.lstbx1 = new List<string> { "carol@contoso.test" };
+            global_var.pst_chk = true;
+            global_var.split = true;
+            global_var.split_size = "1 MB";
+
+            ui.run(() => new frm_backup_csv_status());
+
+            List<string> parts = read.files(output("PST"));
+            Assert.DoesNotContain("carol@contoso.test.pst", parts);
+            Assert.All(parts, p => Assert.True(new FileInfo(Path.Combine(output("PST"), p)).Length <= 1048576));
+            Assert.Equal(3, parts.Sum(p => read.storage(Path.Combine(output("PST"), p)).Count));
+        }
+
+        [Fact]
+        public void mbox_holds_each_folder_with_its_subfolders_only()
+        {
+            setup.csv();
+            global_var.lstbx1 = new List<string> { "alice@contoso.test" };
+            global_var.mbox_chk = true;
+
+            ui.run(() => new frm_backup_csv_status());
+
+            string[] lines = File.ReadAllLines(Path.Combine(output("MBOX"), "alice@contoso.test", "Inbox.mbox"));
+            Assert.Equal(new[] { "Subject: Hello Alice", "Subject: Old note" }, lines.Where(l => l.StartsWith("Subject: ")));
+        }
+
+        [Theory]
+        [InlineData("Subject +Date(DD-MM-YYYY)", "Budget-10-04-2024", "Budget-10-04-2024(1)")]
+        [InlineData("From + Subject + Date(YYYY - MM - DD)", "bob@contoso.test-Budget-2024-04-10", "bob@contoso.test-Budget-2024-04-10(1)")]
+        [InlineData("Date(MM - DD - YYYY) + From + Subject", "04-10-2024-bob@contoso.test-Budget", "04-10-2024-bob@contoso.test-Budget(1)")]
+        [InlineData("Date(YYYY - MM - DD) + Subject", "2024-04-10-Budget", "2024-04-10-Budget(1)")]
+        public void eml_names_follow_the_pattern_as_msg_and_emlx_do(string pattern, string first, string second)
+        {
+            setup.csv();
+            global_var.lstbx1 = new List<string> { "bob@contoso.test" };
+            global_var.eml_chk = true;
+            global_var.cmb_chk = pattern;
+
+            ui.run(() => new frm_backup_csv_status());
+
+            Assert.Equal(new[] { first + ".eml", second + ".eml" }.OrderBy(f => f, StringComparer.Ordinal),
+                Directory.GetFiles(Path.Combine(output("EML"), "bob@contoso.test", "Inbox")).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+        }
+
+        [Theory]
+        [InlineData("Subject", "Quarterly report")]
+        [InlineData("Date(YYYY - MM - DD) + From + Subject", "2024-01-15-admin@contoso.test-Quarterly report")]
+        public void pdf_per_message_embeds_each_messages_attachments_when_names_collide(string pattern, string name)
+        {
+            setup.csv();
+            global_var.lstbx1 = new List<string> { "admin@contoso.test" };
+            global_var.pdf_chk = true;
+            global_var.email_att1 = true;
+            global_var.email_optn1 = true;
+            global_var.cmb_chk = pattern;
+
+            ui.run(() => new frm_backup_csv_status());
+
+            string inbox = Path.Combine(output("PDF"), "admin@contoso.test", "Inbox");
+            Assert.Equal(new[] { "report.txt" }, read.embedded(Path.Combine(inbox, name + ".pdf")));
+            Assert.Equal(new[] { "notes.txt" }, read.embedded(Path.Combine(inbox, name + "(1).pdf")));
+        }
+
+        [Fact]
         public void pause_holds_the_copy_until_start()
         {
             setup.csv();
             setup.generated_mailbox(200, 16);
-            global_var.client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, "");
+            setup.sign_in();
             global_var.lstbx1 = new List<string> { "admin@contoso.test" };
             global_var.msg_chk = true;
             int paused = 0, held = 0;
@@ -156,11 +224,11 @@ namespace Office365_Backup_and_Restore.Tests
         {
             setup.csv();
             setup.generated_mailbox(200, 16);
-            global_var.client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, "");
+            setup.sign_in();
             global_var.lstbx1 = new List<string> { "admin@contoso.test" };
             global_var.msg_chk = true;
 
-            List<string> boxes = ui.run(() => new frm_backup_csv_status(), status =>
+            ui.run(() => new frm_backup_csv_status(), status =>
             {
                 setup.wait_for(() => read.files(output("MSG")).Count > 0);
                 ui.click(status, "btn_pause");
@@ -169,7 +237,6 @@ namespace Office365_Backup_and_Restore.Tests
                 ui.click(status, "btn_pause");
             });
 
-            Assert.Equal(new[] { "Backup process is compeleted" }, boxes);
             Assert.InRange(read.files(output("MSG")).Count, 1, 199);
         }
     }

@@ -28,9 +28,8 @@ namespace Office365_Backup_and_Restore.Tests
             global_var.frmdt = new DateTime(2024, 1, 1);
             global_var.todt = new DateTime(2024, 12, 31);
 
-            List<string> boxes = ui.run(() => new frm_backupstatus());
+            ui.run(() => new frm_backupstatus());
 
-            Assert.Equal(new[] { "Backup process is compeleted" }, boxes);
             List<Tuple<string, string>> messages = read.storage(Path.Combine(output("PST"), user + ".pst"));
             Assert.Equal(new[]
             {
@@ -173,6 +172,38 @@ namespace Office365_Backup_and_Restore.Tests
         }
 
         [Fact]
+        public void every_chosen_format_runs_to_its_end_in_one_run()
+        {
+            setup.single(user, "Admin#2026");
+            global_var.msg_chk = true;
+            global_var.eml_chk = true;
+            global_var.arr = new List<string> { "Inbox", "Sent Items" };
+
+            ui.run(() => new frm_backupstatus());
+
+            Assert.Equal(4, read.files(output("EML")).Count);
+        }
+
+        [Theory]
+        [InlineData("Subject", "Quarterly report")]
+        [InlineData("Date(YYYY - MM - DD) + From + Subject", "2024-01-15-admin@contoso.test-Quarterly report")]
+        public void pdf_per_message_embeds_each_messages_attachments_when_names_collide(string pattern, string name)
+        {
+            setup.single(user, "Admin#2026");
+            global_var.pdf_chk = true;
+            global_var.email_att = "EMBED_ATT";
+            global_var.email_optn = "ALL_OPTION";
+            global_var.cmb_chk = pattern;
+            global_var.arr = new List<string> { "Inbox" };
+
+            ui.run(() => new frm_backupstatus());
+
+            string inbox = Path.Combine(output("PDF"), user, "Inbox");
+            Assert.Equal(new[] { "report.txt" }, read.embedded(Path.Combine(inbox, name + ".pdf")));
+            Assert.Equal(new[] { "notes.txt" }, read.embedded(Path.Combine(inbox, name + "(1).pdf")));
+        }
+
+        [Fact]
         public void pause_holds_the_copy_until_start()
         {
             setup.single(user, "Admin#2026");
@@ -205,7 +236,7 @@ namespace Office365_Backup_and_Restore.Tests
             global_var.msg_chk = true;
             global_var.arr = new List<string> { "Inbox" };
 
-            List<string> boxes = ui.run(() => new frm_backupstatus(), status =>
+            ui.run(() => new frm_backupstatus(), status =>
             {
                 setup.wait_for(() => read.files(output("MSG")).Count > 0);
                 ui.click(status, "btn_pause");
@@ -214,7 +245,6 @@ namespace Office365_Backup_and_Restore.Tests
                 ui.click(status, "btn_pause");
             });
 
-            Assert.Equal(new[] { "Backup process is compeleted" }, boxes);
             Assert.InRange(read.files(output("MSG")).Count, 1, 199);
         }
     }

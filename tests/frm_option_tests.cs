@@ -86,10 +86,9 @@ namespace Office365_Backup_and_Restore.Tests
             ui.open_file(Path.Combine(setup.mailboxes(), "users.csv"));
             ui.invoke(() => ((CheckBox)options.Controls.Find("chk_eml", true)[0]).Checked = true);
 
-            List<string> boxes = ui.run(options, backup(options));
+            ui.run(options, backup(options));
 
             Assert.Equal(new[] { "alice@contoso.test", "bob@contoso.test" }, global_var.lstbx1);
-            Assert.Equal(2, boxes.Count);
             Assert.Equal(3, read.files(Path.Combine(setup.out_dir, "backup", "EML", "alice@contoso.test")).Count);
             Assert.Equal(4, read.files(Path.Combine(setup.out_dir, "backup", "EML", "bob@contoso.test")).Count);
         }

@@ -18,15 +18,18 @@ namespace Office365_Backup_and_Restore.Tests
         }
 
         /// <summary>
-        /// Points the stand-in server at a mailbox folder of its own: admin@contoso.test with count
-        /// Inbox messages, each with an attachment of attachment_bytes random bytes.
+        /// Points the stand-in server at a mailbox folder of its own: admin@contoso.test, and user
+        /// with count Inbox messages, each with an attachment of attachment_bytes random bytes.
+        /// Both sign in with Admin#2026.
         /// </summary>
-        public static void generated_mailbox(int count, int attachment_bytes)
+        public static void generated_mailbox(int count, int attachment_bytes, string user = "admin@contoso.test")
         {
             string dir = Path.Combine(out_dir, "mailboxes");
-            string inbox = Path.Combine(dir, "admin@contoso.test", "Inbox");
+            string inbox = Path.Combine(dir, user, "Inbox");
             Directory.CreateDirectory(inbox);
+            Directory.CreateDirectory(Path.Combine(dir, "admin@contoso.test"));
             File.WriteAllText(Path.Combine(dir, "admin@contoso.test", "password"), "Admin#2026");
+            File.WriteAllText(Path.Combine(dir, user, "password"), "Admin#2026");
             Random random = new Random(count);
             for (int i = 1; i <= count; i++)
             {
@@ -34,8 +37,8 @@ namespace Office365_Backup_and_Restore.Tests
                 random.NextBytes(content);
                 MimeKit.BodyBuilder body = new MimeKit.BodyBuilder { TextBody = "Scan " + i };
                 body.Attachments.Add("scan" + i + ".bin", content);
-                MimeKit.MailboxAddress admin = new MimeKit.MailboxAddress("", "admin@contoso.test");
-                MimeKit.MimeMessage message = new MimeKit.MimeMessage(new[] { admin }, new[] { admin }, "Scan " + i, body.ToMessageBody());
+                MimeKit.MailboxAddress owner = new MimeKit.MailboxAddress("", user);
+                MimeKit.MimeMessage message = new MimeKit.MimeMessage(new[] { owner }, new[] { owner }, "Scan " + i, body.ToMessageBody());
                 message.Date = new DateTimeOffset(2024, 3, 1, 12, 0, 0, TimeSpan.Zero).AddMinutes(i);
                 message.WriteTo(Path.Combine(inbox, i.ToString("D4") + ".eml"));
             }
@@ -58,8 +61,14 @@ namespace Office365_Backup_and_Restore.Tests
         public static void csv()
         {
             single("admin@contoso.test", "Admin#2026");
-            global_var.client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, "");
+            sign_in();
             global_var.lstbx1 = new List<string> { "alice@contoso.test", "bob@contoso.test" };
+        }
+
+        /// <summary>Signs global_var.client in as the options window does.</summary>
+        public static void sign_in()
+        {
+            global_var.client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, "");
         }
 
         public static void single(string user, string password)

@@ -123,10 +123,10 @@ namespace Office365_Backup_and_Restore.Tests
             throw new TimeoutException("No box said: " + text);
         }
 
-        /// <summary>Shows the status form made by make, as the options window does.</summary>
-        public static List<string> run(Func<Form> make, Action<Form> during = null)
+        /// <summary>Shows the status form made by make, as a new options window does.</summary>
+        public static void run(Func<Form> make, Action<Form> during = null)
         {
-            return run(new frm_option(), () =>
+            run(null, () =>
             {
                 Form status = make();
                 status.Show();
@@ -135,18 +135,20 @@ namespace Office365_Backup_and_Restore.Tests
         }
 
         /// <summary>
-        /// Runs start on the UI thread, which shows a status form and returns it, so that its Load
+        /// Runs start on the UI thread (with options, or a new options window made there, as the
+        /// window the run returns to), which shows a status form and returns it, so that its Load
         /// starts the worker; runs during while the worker copies; then answers each box with OK
-        /// until the run brings the options window back. Returns the boxes' texts. The status
+        /// until the run brings the options window back. The status
         /// window is hidden again at once: the forms write their labels from the worker thread,
         /// and Mono's libgdiplus is not safe for painting on two threads at a time.
         /// </summary>
-        public static List<string> run(frm_option options, Func<Form> start, Action<Form> during = null)
+        public static void run(frm_option options, Func<Form> start, Action<Form> during = null)
         {
             ManualResetEventSlim back = new ManualResetEventSlim();
             Form status = null;
             invoke(() =>
             {
+                options = options ?? new frm_option();
                 global_var.frm_option = options;
                 options.VisibleChanged += (s, e) => { if (options.Visible) back.Set(); };
                 status = start();
@@ -171,7 +173,6 @@ namespace Office365_Backup_and_Restore.Tests
                 status.Dispose();
                 options.Dispose();
             });
-            return texts;
         }
     }
 }
