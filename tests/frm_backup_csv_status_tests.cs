@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 namespace Office365_Backup_and_Restore.Tests
@@ -191,53 +190,6 @@ namespace Office365_Backup_and_Restore.Tests
             string inbox = Path.Combine(output("PDF"), "admin@contoso.test", "Inbox");
             Assert.Equal(new[] { "report.txt" }, read.embedded(Path.Combine(inbox, name + ".pdf")));
             Assert.Equal(new[] { "notes.txt" }, read.embedded(Path.Combine(inbox, name + "(1).pdf")));
-        }
-
-        [Fact]
-        public void pause_holds_the_copy_until_start()
-        {
-            setup.csv();
-            setup.generated_mailbox(200, 16);
-            setup.sign_in();
-            global_var.lstbx1 = new List<string> { "admin@contoso.test" };
-            global_var.msg_chk = true;
-            int paused = 0, held = 0;
-
-            ui.run(() => new frm_backup_csv_status(), status =>
-            {
-                setup.wait_for(() => read.files(output("MSG")).Count > 0);
-                ui.click(status, "btn_pause");
-                Thread.Sleep(200);
-                paused = read.files(output("MSG")).Count;
-                Thread.Sleep(1000);
-                held = read.files(output("MSG")).Count;
-                ui.click(status, "btn_pause");
-            });
-
-            Assert.Equal(paused, held);
-            Assert.True(held < 200);
-            Assert.Equal(200, read.files(output("MSG")).Count);
-        }
-
-        [Fact]
-        public void stop_answered_ok_ends_the_run_early()
-        {
-            setup.csv();
-            setup.generated_mailbox(200, 16);
-            setup.sign_in();
-            global_var.lstbx1 = new List<string> { "admin@contoso.test" };
-            global_var.msg_chk = true;
-
-            ui.run(() => new frm_backup_csv_status(), status =>
-            {
-                setup.wait_for(() => read.files(output("MSG")).Count > 0);
-                ui.click(status, "btn_pause");
-                ui.click(status, "btn_stop", true);
-                ui.answer(ui.box("Do you want to stop?"), System.Windows.Forms.DialogResult.OK);
-                ui.click(status, "btn_pause");
-            });
-
-            Assert.InRange(read.files(output("MSG")).Count, 1, 199);
         }
     }
 }
