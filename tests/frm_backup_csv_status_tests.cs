@@ -138,6 +138,7 @@ namespace Office365_Backup_and_Restore.Tests
 
             List<string> parts = read.files(output("PST"));
             Assert.DoesNotContain("carol@contoso.test.pst", parts);
+            Assert.All(parts, p => Assert.StartsWith("carol@contoso.test_", p));
             Assert.All(parts, p => Assert.True(new FileInfo(Path.Combine(output("PST"), p)).Length <= 1048576));
             Assert.Equal(3, parts.Sum(p => read.storage(Path.Combine(output("PST"), p)).Count));
         }

@@ -42,7 +42,7 @@ namespace Aspose.Email.Storage.Pst
 
         public static PersonalStorage FromFile(string path)
         {
-            PersonalStorage storage = new PersonalStorage(null);
+            PersonalStorage storage = new PersonalStorage(path);
             using (BinaryReader reader = new BinaryReader(File.OpenRead(path)))
             {
                 if (read_line(reader) + "\n" != header)
@@ -94,8 +94,6 @@ namespace Aspose.Email.Storage.Pst
 
         internal void append(byte[] record)
         {
-            if (path == null)
-                return;
             using (FileStream file = new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete))
                 file.Write(record, 0, record.Length);
         }
@@ -130,7 +128,7 @@ namespace Aspose.Email.Storage.Pst
         /// </summary>
         public void SplitInto(long size, string folder)
         {
-            string name = Path.GetFileNameWithoutExtension(path ?? "storage");
+            string name = Path.GetFileNameWithoutExtension(path);
             int part = 0;
             MemoryStream current = new MemoryStream();
             HashSet<FolderInfo> written = new HashSet<FolderInfo>();
@@ -226,8 +224,9 @@ namespace Aspose.Email.Storage.Pst
             using (MemoryStream mime = new MemoryStream())
             {
                 message.mime.WriteTo(mime);
-                messages.Add(mime.ToArray());
-                storage.append(PersonalStorage.message_record(this, mime.ToArray()));
+                byte[] bytes = mime.ToArray();
+                messages.Add(bytes);
+                storage.append(PersonalStorage.message_record(this, bytes));
             }
         }
     }
