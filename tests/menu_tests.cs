@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -12,7 +11,7 @@ namespace Office365_Backup_and_Restore.Tests
     {
         static void click(ToolStripItem item)
         {
-            ui.begin(() => typeof(ToolStripItem).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, new object[] { EventArgs.Empty }));
+            ui.begin(() => ui.raise_click(item));
         }
 
         /// <summary>Raises the click of a button or menu item and tells what came of it.</summary>
@@ -20,7 +19,7 @@ namespace Office365_Backup_and_Restore.Tests
         {
             try
             {
-                ui.invoke(() => control.GetType().GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty }));
+                ui.invoke(() => ui.raise_click(control));
                 return "done";
             }
             catch (Exception e)

@@ -52,8 +52,7 @@ namespace Office365_Backup_and_Restore.Tests
             invoke(() =>
             {
                 dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(dialog.Controls.OfType<Button>().First(b => b.Text == "Open"), new object[] { EventArgs.Empty });
+                raise_click(dialog.Controls.OfType<Button>().First(b => b.Text == "Open"));
             });
         }
 
@@ -93,6 +92,12 @@ namespace Office365_Backup_and_Restore.Tests
             }));
         }
 
+        /// <summary>Raises the Click of a button or menu item on the calling thread.</summary>
+        public static void raise_click(System.ComponentModel.Component item)
+        {
+            item.GetType().GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, new object[] { EventArgs.Empty });
+        }
+
         /// <summary>
         /// Clicks a button of form on the UI thread, and waits for the click to be handled unless
         /// it opens a box. On Windows a box shown by the worker has no owner and leaves the status
@@ -101,8 +106,7 @@ namespace Office365_Backup_and_Restore.Tests
         /// </summary>
         public static void click(Form form, string name, bool opens_box = false)
         {
-            Action click = () => typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form.Controls.Find(name, true)[0], new object[] { EventArgs.Empty });
+            Action click = () => raise_click(form.Controls.Find(name, true)[0]);
             if (opens_box)
                 begin(click);
             else
