@@ -373,7 +373,6 @@ namespace Office365_Backup_and_Restore
             // 
             // frm_option
             // 
-            this.AcceptButton = this.btn_signin;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(625, 555);

@@ -84,6 +84,8 @@ namespace Office365_Backup_and_Restore.Tests
             frm_option options = signed_in("Admin#2026");
             ui.click(options, "btn_csv", true);
             ui.open_file(Path.Combine(setup.mailboxes(), "users.csv"));
+            // Open closes the dialog before btn_csv's handler reads the file: wait for its list.
+            setup.wait_for(() => global_var.lstbx1.Count > 0);
             ui.invoke(() => ((CheckBox)options.Controls.Find("chk_eml", true)[0]).Checked = true);
 
             ui.run(options, backup(options));
