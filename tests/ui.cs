@@ -49,11 +49,15 @@ namespace Office365_Backup_and_Restore.Tests
         {
             Form dialog = null;
             setup.wait_for(() => (dialog = boxes(true).FirstOrDefault(f => f.GetType().Name == "DialogForm")) != null);
-            invoke(() =>
-            {
-                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                raise_click(dialog.Controls.OfType<Button>().First(b => b.Text == "Open"));
-            });
+            // Mono refuses any file while the dialog shows a folder that is gone (its last folder,
+            // or ~/Desktop in its place): open the file's folder first, as a user would. A box the
+            // dialog raises fails the test's next wait rather than blocking the run.
+            foreach (string name in new[] { Path.GetDirectoryName(path), path })
+                begin(() =>
+                {
+                    dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = name;
+                    raise_click(dialog.Controls.OfType<Button>().First(b => b.Text == "Open"));
+                });
         }
 
         /// <summary>The message boxes open now (with all, every open window).</summary>
