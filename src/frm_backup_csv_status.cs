@@ -122,7 +122,7 @@ namespace Office365_Backup_and_Restore
                 }
                 else
                 {
-                    inboxfolder = inboxfolder.GetSubFolder(subfolder.DisplayName);
+                    inboxfolder = temp_folder.GetSubFolder(subfolder.DisplayName);
                 }
                 
                 
@@ -326,6 +326,7 @@ namespace Office365_Backup_and_Restore
                         j++;
                         prgrsbr_overall.Value = j;
                     }
+                    personalStorage.Dispose();
 
                     if (global_var.split == true)
                     {
@@ -533,10 +534,10 @@ namespace Office365_Backup_and_Restore
 
                 if (global_var.mbox_chk == true)
                 {
-                    // Each top-level folder goes through a temporary PST. Backup writes
-                    // <folder>.pst into the user's MBOX directory, MailboxConverter turns it into
-                    // <folder>.mbox beside it, and the PST is then deleted. Folder display names
-                    // are used as file names unchanged.
+                    // Each top-level folder goes through a temporary PST. Backup (with the date
+                    // filter, the messages in range) writes <folder>.pst into the user's MBOX
+                    // directory, MailboxConverter turns it into <folder>.mbox beside it, and the
+                    // PST is then deleted. Folder display names are used as file names unchanged.
                     lbl_selectoptn.Text = "MBOX";
 
                     System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
@@ -593,14 +594,25 @@ namespace Office365_Backup_and_Restore
                             // top-level folders not skipped.
                             global_var.count_val = dup_c;
                             dup_c++;
-                            // Backup errors are dropped here. If no PST file was written, FromFile
-                            // below throws, and that exception leaves DoWork.
+                            // The messages of fc within the date range are written to the
+                            // temporary PST. An error is shown and the folder is skipped.
                             try
                             {
-                                global_var.client.Backup(fc, savePath + folderInfo.DisplayName + ".pst", BackupOptions.None);
+                                using (PersonalStorage filtered = PersonalStorage.Create(savePath + folderInfo.DisplayName + ".pst", FileFormatVersion.Unicode))
+                                {
+                                    FolderInfo filtered_folder = filtered.RootFolder.AddSubFolder(folderInfo.DisplayName);
+                                    foreach (ExchangeFolderInfo selected in fc)
+                                        foreach (ExchangeMessageInfo message in global_var.client.ListMessages(selected.Uri, query, false))
+                                            filtered_folder.AddMessage(MapiMessage.FromMailMessage(global_var.client.FetchMessage(message.UniqueUri)));
+                                }
                             }
                             catch (Exception ex)
-                            { }
+                            {
+                                MessageBox.Show(ex.Message);
+                                fc = new ExchangeFolderInfoCollection();
+                                j++;
+                                continue;
+                            }
                             fc = new ExchangeFolderInfoCollection();
 
                             // MboxrdStorageWriter writes the mboxrd variant of mbox, in which body
@@ -612,6 +624,7 @@ namespace Office365_Backup_and_Restore
                             // The storage must be disposed before the delete, because the open PST
                             // holds the file and File.Delete would fail with IOException.
                             pst.Dispose();
+                            destWriter.Dispose();
 
                             System.IO.File.Delete(savePath + folderInfo.DisplayName + ".pst");
 
@@ -659,7 +672,12 @@ namespace Office365_Backup_and_Restore
                                 global_var.client.Backup(fc, savePath + folderInfo.DisplayName + ".pst", BackupOptions.None);
                             }
                             catch (Exception ex)
-                            { }
+                            {
+                                MessageBox.Show(ex.Message);
+                                fc = new ExchangeFolderInfoCollection();
+                                j++;
+                                continue;
+                            }
                             fc = new ExchangeFolderInfoCollection();
 
 
@@ -669,6 +687,7 @@ namespace Office365_Backup_and_Restore
                             MailboxConverter.ConvertPersonalStorageToMbox(pst, destWriter, null);
                             
                             pst.Dispose();
+                            destWriter.Dispose();
                             
 
                             System.IO.File.Delete(savePath + folderInfo.DisplayName + ".pst");
@@ -1051,7 +1070,7 @@ namespace Office365_Backup_and_Restore
                     lbl_itmcnt.Text = i.ToString();
                 }
                 catch
-                { }
+                { subject_val1.Clear(); }
 
             }//backup of each message in the current folder is complete; now back up its sub folders
 
@@ -1340,7 +1359,7 @@ namespace Office365_Backup_and_Restore
 
                 }
                 catch
-                { }
+                { subject_val1.Clear(); }
 
 
             }
@@ -2106,7 +2125,7 @@ namespace Office365_Backup_and_Restore
                     lbl_itmcnt.Text = i.ToString();
                 }
                 catch
-                { }
+                { subject_val1.Clear(); }
 
             }
 
@@ -2229,7 +2248,7 @@ namespace Office365_Backup_and_Restore
             {
                 // SetPageSize applies to the next page, so it has to come before NewPage for each
                 // output page to match its source page.
-                document.SetPageSize(reader.GetPageSize(i));
+                document.SetPageSize(reader.GetPageSizeWithRotation(i));
                 document.NewPage();
                 iTextSharp.text.pdf.PdfContentByte cb = writer.DirectContent;
                 iTextSharp.text.pdf.PdfImportedPage page = writer.GetImportedPage(reader, i);
@@ -2287,7 +2306,7 @@ namespace Office365_Backup_and_Restore
             }
             for (int i = 1; i <= reader.NumberOfPages; i++)
             {
-                document.SetPageSize(reader.GetPageSize(i));
+                document.SetPageSize(reader.GetPageSizeWithRotation(i));
                 document.NewPage();
                 iTextSharp.text.pdf.PdfContentByte cb = writer.DirectContent;
                 iTextSharp.text.pdf.PdfImportedPage page = writer.GetImportedPage(reader, i);
@@ -2311,8 +2330,9 @@ namespace Office365_Backup_and_Restore
         /// <summary>
         /// Merges every PDF directly in path1 into path2\f_name.pdf, then deletes the PDFs in
         /// path2\f_name\ and that directory. The caller passes path1 as that same directory, so the
-        /// merged file sits one level up and is not picked up by its own GetFiles. Pages follow the
-        /// order Directory.GetFiles returns, which is not guaranteed to be sorted.
+        /// merged file sits one level up and is not picked up by its own GetFiles. If a PDF cannot
+        /// be read or merged, the error is shown and the inputs are kept. Pages follow the order
+        /// Directory.GetFiles returns, which is not guaranteed to be sorted.
         /// </summary>
         public static void mrg_pdf(string path1, string f_name, string path2)
         {
@@ -2326,7 +2346,8 @@ namespace Office365_Backup_and_Restore
             // FileMode.Create replaces an earlier merged file of the same name. A second folder
             // with the same display name under the same parent therefore overwrites the first
             // result.
-            PdfCopy copy = new PdfCopy(document, new FileStream(path2 + "\\" + f_name + ".pdf", FileMode.Create));
+            FileStream merged = new FileStream(path2 + "\\" + f_name + ".pdf", FileMode.Create);
+            PdfCopy copy = new PdfCopy(document, merged);
             try
             {
 
@@ -2347,7 +2368,11 @@ namespace Office365_Backup_and_Restore
                 document.Close();
             }
             catch (Exception ex)
-            { }
+            {
+                merged.Close();
+                MessageBox.Show(ex.Message);
+                return;
+            }
 
             // Directory.Delete without the recursive flag succeeds only on an empty directory. Any
             // non-PDF file or subdirectory left inside makes it throw IOException, and nothing in
@@ -2425,7 +2450,20 @@ namespace Office365_Backup_and_Restore
             String destnFolder = rootFolder + "\\" + folderInfo.DisplayName;
             System.IO.Directory.CreateDirectory(global_var.save_path + destnFolder);
             string exportPath = global_var.save_path + destnFolder + "\\";
-            ExchangeMessageInfoCollection msg_col = client.ListMessages(folderInfo.Uri);
+            ExchangeMessageInfoCollection msg_col;
+
+            if (global_var.chkdate)
+            {
+                ExchangeQueryBuilder date_builder = new ExchangeQueryBuilder();
+                date_builder.InternalDate.Before(global_var.todt);
+                date_builder.InternalDate.Since(global_var.frmdt);
+
+                msg_col = client.ListMessages(folderInfo.Uri, date_builder.GetQuery(), false);
+            }
+            else
+            {
+                msg_col = client.ListMessages(folderInfo.Uri);
+            }
 
             int j = 1;
             i = 0;
@@ -2677,7 +2715,7 @@ namespace Office365_Backup_and_Restore
                     lbl_itmcnt.Text = i.ToString();
                 }
                 catch
-                { }
+                { subject_val1.Clear(); }
 
             }//backup of each message in the current folder is complete; now back up its sub folders
 
@@ -2793,10 +2831,12 @@ namespace Office365_Backup_and_Restore
 
         /// <summary>
         /// Raised on the UI thread after DoWork ends for any reason, including Stop or an uncaught
-        /// exception, since e.Error is not read.
+        /// exception, which arrives in e.Error and is shown.
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted_1(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
             this.Hide();
             global_var.frm_option.Show();
         }

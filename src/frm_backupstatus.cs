@@ -119,14 +119,13 @@ namespace Office365_Backup_and_Restore
                 // example "user\Inbox" or "user\Inbox\Projects".
                 foreach (string str in global_var.pst_path)
                 {
-                    if (str.Contains("\\"))
+                    if (str.Split('\\').Length == 2)
                     {
                         
                         string[] spl_path = str.Split('\\');
                         int j = spl_path.Length;
                         // Only a two-part entry selects a top-level PST folder. Longer entries
-                        // keep the folder picked for an earlier entry; their nested folders are
-                        // reached through pst_convert.
+                        // are skipped here; their nested folders are reached through pst_convert.
                         if (j == 2)
                         {
                             // GetSubFolder returns null when the name is missing. The folder is
@@ -141,8 +140,7 @@ namespace Office365_Backup_and_Restore
                             }
                         }
                         
-                        // Precondition: inboxfolder has been set by this entry or by an earlier
-                        // two-part entry.
+                        // inboxfolder has been set by this entry.
                         lbl_srcpath.Text = global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
                         lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
                         Application.DoEvents();
@@ -479,13 +477,23 @@ namespace Office365_Backup_and_Restore
                                         lbl_foldernm.Text = folderInfo.DisplayName.ToString();                                        
                                         // Each selected folder goes through a temporary PST. fc
                                         // gathers the folder and every selected descendant, and
-                                        // Backup writes them to <name>.pst. The PST is then
-                                        // converted to <name>.mbox in the same folder and deleted.
+                                        // their messages within the date range are written to
+                                        // <name>.pst. The PST is then converted to <name>.mbox in
+                                        // the same folder and deleted.
                                         fc = new ExchangeFolderInfoCollection();
                                         global_var.count_val = 0;
                                         ListSubFolders(client, folderInfo);
-                                        try { client.Backup(fc, folder_nm + folderInfo.DisplayName + ".pst", BackupOptions.None); }
-                                        catch (Exception ex) { }
+                                        try
+                                        {
+                                            using (PersonalStorage filtered = PersonalStorage.Create(folder_nm + folderInfo.DisplayName + ".pst", FileFormatVersion.Unicode))
+                                            {
+                                                Aspose.Email.Storage.Pst.FolderInfo filtered_folder = filtered.RootFolder.AddSubFolder(folderInfo.DisplayName);
+                                                foreach (ExchangeFolderInfo selected in fc)
+                                                    foreach (ExchangeMessageInfo info in client.ListMessages(selected.Uri, query, false))
+                                                        filtered_folder.AddMessage(MapiMessage.FromMailMessage(client.FetchMessage(info.UniqueUri)));
+                                            }
+                                        }
+                                        catch (Exception ex) { MessageBox.Show(ex.Message); continue; }
                                         // The mboxrd form escapes body lines that begin with "From
                                         // " by adding ">", so mbox readers do not take them for
                                         // message separators.
@@ -537,7 +545,7 @@ namespace Office365_Backup_and_Restore
                                         global_var.count_val = 0;
                                         ListSubFolders(client, folderInfo);
                                         try { client.Backup(fc, folder_nm + folderInfo.DisplayName + ".pst", BackupOptions.None); }
-                                        catch (Exception ex) { }
+                                        catch (Exception ex) { MessageBox.Show(ex.Message); continue; }
                                         MboxStorageWriter writer = new MboxrdStorageWriter(folder_nm + folderInfo.DisplayName + ".mbox", false);
                                         // Convert PST file to MBOX        
                                         Aspose.Email.Storage.Pst.PersonalStorage pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(folder_nm + folderInfo.DisplayName + ".pst", false);
@@ -882,7 +890,7 @@ namespace Office365_Backup_and_Restore
                             lbl_itmcnt.Text = count.ToString();
                             prgrsbr_backup.Value = count;
                         }
-                        catch (Exception e) { }
+                        catch (Exception e) { sb.Clear(); }
                     }
                     prgrsbr_overall.Value = prgs;
                 }
@@ -1105,7 +1113,7 @@ namespace Office365_Backup_and_Restore
                             lbl_itmcnt.Text = count.ToString();
                             prgrsbr_backup.Value = count;
                         }
-                        catch { }
+                        catch { sb.Clear(); }
                     }
                     prgrsbr_overall.Value = prgs;
                 }
@@ -1325,7 +1333,7 @@ namespace Office365_Backup_and_Restore
                             lbl_itmcnt.Text = count.ToString();
                             prgrsbr_backup.Value = count;
                         }
-                        catch { }
+                        catch { sb.Clear(); }
                     }
                     prgrsbr_overall.Value = prgs;
                 }
@@ -1885,7 +1893,7 @@ namespace Office365_Backup_and_Restore
                             prgrsbr_backup.Value = count;
                             lbl_itmcnt.Text = count.ToString();
                         }
-                        catch { }
+                        catch { sb.Clear(); }
                     }
                     // With NO_OPTION, the PDFs of this folder are merged into one file named after
                     // the folder, placed in the parent directory. mrg_pdf then removes the
@@ -2030,7 +2038,7 @@ namespace Office365_Backup_and_Restore
             }
             for (int i = 1; i <= rd.NumberOfPages; i++)
             {
-                doc.SetPageSize(rd.GetPageSize(i));
+                doc.SetPageSize(rd.GetPageSizeWithRotation(i));
                 doc.NewPage();
                 PdfContentByte contentByte = Writer.DirectContent;
                 PdfImportedPage pdfImportedPage = Writer.GetImportedPage(rd, i);
@@ -2080,7 +2088,7 @@ namespace Office365_Backup_and_Restore
             }
             for (int i = 1; i <= rd.NumberOfPages; i++)
             {
-                doc.SetPageSize(rd.GetPageSize(i));
+                doc.SetPageSize(rd.GetPageSizeWithRotation(i));
                 doc.NewPage();
                 PdfContentByte contentByte = Writer.DirectContent;
                 PdfImportedPage pdfImportedPage = Writer.GetImportedPage(rd, i);
@@ -2104,7 +2112,8 @@ namespace Office365_Backup_and_Restore
         /// Merges every PDF directly inside path1 into path2\f_name.pdf using PdfCopy, then deletes
         /// the PDFs in path2\f_name and that directory. The caller passes the folder's own output
         /// directory as path1 and its parent as path2, so the inputs are removed once they are
-        /// merged. Pages follow the order Directory.GetFiles returns, which is not guaranteed to be
+        /// merged. If a PDF cannot be read or merged, the error is shown and the inputs are kept.
+        /// Pages follow the order Directory.GetFiles returns, which is not guaranteed to be
         /// sorted. A folder with no PDFs returns before anything is created, so no empty merged
         /// file appears.
         /// </summary>
@@ -2116,7 +2125,8 @@ namespace Office365_Backup_and_Restore
                 return;
             iTextSharp.text.Document document = new iTextSharp.text.Document();
             // FileMode.Create replaces an existing merged file of the same name.
-            PdfCopy pdf = new PdfCopy(document, new System.IO.FileStream(path2 + "\\" + f_name + ".pdf", System.IO.FileMode.Create));
+            System.IO.FileStream merged = new System.IO.FileStream(path2 + "\\" + f_name + ".pdf", System.IO.FileMode.Create);
+            PdfCopy pdf = new PdfCopy(document, merged);
 
             if (pdf == null)
             {
@@ -2145,7 +2155,12 @@ namespace Office365_Backup_and_Restore
                     pdf.Close();
                     document.Close();
                 }
-                catch (Exception ex) { }
+                catch (Exception ex)
+                {
+                    merged.Close();
+                    MessageBox.Show(ex.Message);
+                    return;
+                }
                 // Directory.Delete without recursion only removes an empty directory, so the PDFs
                 // are deleted first.
                 if (Directory.Exists(path2 + "\\" + f_name))
@@ -2216,7 +2231,7 @@ namespace Office365_Backup_and_Restore
                             inboxfolder = temp.AddSubFolder(subFolder.DisplayName);
                         else
                         {
-                            inboxfolder = inboxfolder.GetSubFolder(subFolder.DisplayName);
+                            inboxfolder = temp.GetSubFolder(subFolder.DisplayName);
                         }
                         lbl_srcpath.Text = global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
                         lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
@@ -2270,11 +2285,13 @@ namespace Office365_Backup_and_Restore
 
         /// <summary>
         /// Runs on the UI thread once DoWork returns, whether the run finished, was stopped, or
-        /// threw. An exception from DoWork arrives in e.Error, which is not read here, so the
-        /// window always returns to the options form.
+        /// threw. An exception from DoWork arrives in e.Error and is shown before the window
+        /// returns to the options form.
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
             this.Hide();
             global_var.frm_option.Show();
         }

@@ -91,6 +91,73 @@ namespace Office365_Backup_and_Restore.Tests
         }
 
         [Fact]
+        public void eml_and_mbox_keep_only_messages_in_the_date_range()
+        {
+            setup.csv();
+            global_var.lstbx1 = new List<string> { "alice@contoso.test" };
+            global_var.eml_chk = true;
+            global_var.mbox_chk = true;
+            global_var.chkdate = true;
+            global_var.frmdt = new DateTime(2024, 1, 1);
+            global_var.todt = new DateTime(2024, 12, 31);
+
+            ui.run(() => new frm_backup_csv_status());
+
+            Assert.Equal(new[] { "alice@contoso.test/Inbox/Hello Alice.eml", "alice@contoso.test/Sent Items/Re Hello Alice.eml" }, read.files(output("EML")));
+            Assert.Equal(new[] { "Subject: Hello Alice" },
+                File.ReadAllLines(Path.Combine(output("MBOX"), "alice@contoso.test", "Inbox.mbox")).Where(l => l.StartsWith("Subject: ")));
+        }
+
+        [Fact]
+        public void mbox_shows_a_folder_it_cannot_write_and_goes_on_with_the_next()
+        {
+            setup.csv();
+            setup.mailboxes_with("alice@contoso.test/Archive " + new string('x', 244));
+            setup.sign_in();
+            global_var.mbox_chk = true;
+
+            List<string> boxes = ui.run(() => new frm_backup_csv_status());
+
+            Assert.Equal(3, boxes.Count);
+            Assert.Equal(new[]
+            {
+                "alice@contoso.test/Inbox.mbox", "alice@contoso.test/Sent Items.mbox",
+                "bob@contoso.test/Inbox.mbox", "bob@contoso.test/Sent Items.mbox"
+            }, read.files(output("MBOX")));
+            Assert.Equal(new[] { "Subject: Hello Alice", "Subject: Old note" },
+                File.ReadAllLines(Path.Combine(output("MBOX"), "alice@contoso.test", "Inbox.mbox")).Where(l => l.StartsWith("Subject: ")));
+        }
+
+        [Fact]
+        public void pdf_merge_that_fails_keeps_the_message_pdfs_and_says_so()
+        {
+            setup.csv();
+            global_var.lstbx1 = new List<string> { "alice@contoso.test" };
+            string inbox = Path.Combine(output("PDF"), "alice@contoso.test", "Inbox");
+            Directory.CreateDirectory(inbox);
+            File.WriteAllText(Path.Combine(inbox, "Draft.pdf"), "%PDF-1.4\n1 0 obj\n<<");
+            global_var.pdf_chk = true;
+
+            List<string> boxes = ui.run(() => new frm_backup_csv_status());
+
+            Assert.Equal(2, boxes.Count);
+            Assert.Equal(new[] { "Archive.pdf", "Draft.pdf", "Hello Alice.pdf" }, Directory.GetFiles(inbox, "*.pdf").Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+        }
+
+        [Fact]
+        public void a_mailbox_id_with_no_mailbox_is_shown_after_the_ones_before_it()
+        {
+            setup.csv();
+            global_var.lstbx1 = new List<string> { "alice@contoso.test", "nobody@contoso.test" };
+            global_var.eml_chk = true;
+
+            List<string> boxes = ui.run(() => new frm_backup_csv_status());
+
+            Assert.Equal(new[] { "Backup process is compeleted", "The SMTP address has no mailbox associated with it: nobody@contoso.test" }, boxes);
+            Assert.Equal(3, read.files(output("EML")).Count);
+        }
+
+        [Fact]
         public void pdf_merges_each_folder_and_saves_attachments()
         {
             setup.csv();

@@ -39,6 +39,32 @@ namespace Office365_Backup_and_Restore.Tests
         }
 
         [Fact]
+        public void pst_copies_a_ticked_subfolder_without_the_top_level_folder_of_its_name()
+        {
+            setup.single(user, "Admin#2026");
+            setup.mailboxes_with(user + "/Archive", user + "/Inbox/Archive");
+            global_var.pst_chk = true;
+            global_var.pst_path = new List<string> { user + "\\Inbox", user + "\\Inbox\\Archive" };
+
+            List<string> boxes = ui.run(() => new frm_backupstatus());
+
+            Assert.Equal(new[] { "Backup process is compeleted" }, boxes);
+            Assert.Equal(new[] { "Inbox", "Inbox", "Inbox", "Inbox\\Archive" },
+                read.storage(Path.Combine(output("PST"), user + ".pst")).Select(m => m.Item1));
+        }
+
+        [Fact]
+        public void a_run_that_fails_says_why()
+        {
+            setup.single(user, "wrong");
+            global_var.pst_chk = true;
+
+            List<string> boxes = ui.run(() => new frm_backupstatus());
+
+            Assert.Equal(new[] { "The request failed with HTTP status 401: Unauthorized." }, boxes);
+        }
+
+        [Fact]
         public void pst_split_leaves_parts_no_larger_than_the_size()
         {
             setup.single(user, "Admin#2026");
@@ -130,6 +156,57 @@ namespace Office365_Backup_and_Restore.Tests
             Assert.Equal(4, lines.Count(l => l.StartsWith("From ")));
             Assert.Equal(4, lines.Count(l => l.StartsWith("Subject: ")));
             Assert.Contains(">From now on we meet on Mondays.", lines);
+        }
+
+        [Fact]
+        public void mbox_keeps_only_messages_in_the_date_range()
+        {
+            setup.single(user, "Admin#2026");
+            global_var.mbox_chk = true;
+            global_var.arr = new List<string> { "Inbox", "Projects" };
+            global_var.progress_pst = 2;
+            global_var.chkdate = true;
+            global_var.frmdt = new DateTime(2024, 1, 1);
+            global_var.todt = new DateTime(2024, 12, 31);
+
+            ui.run(() => new frm_backupstatus());
+
+            Assert.Equal(new[] { "Subject: Quarterly report", "Subject: Quarterly report", "Subject: Project plan" },
+                File.ReadAllLines(Path.Combine(output("MBOX"), user, "Inbox.mbox")).Where(l => l.StartsWith("Subject: ")));
+        }
+
+        [Fact]
+        public void mbox_shows_a_folder_it_cannot_write_and_goes_on_with_the_next()
+        {
+            string too_long = "Archive " + new string('x', 244);
+            setup.single(user, "Admin#2026");
+            setup.mailboxes_with(user + "/" + too_long);
+            global_var.mbox_chk = true;
+            global_var.arr = new List<string> { too_long, "Sent Items" };
+            global_var.progress_pst = 2;
+
+            List<string> boxes = ui.run(() => new frm_backupstatus());
+
+            Assert.Equal(2, boxes.Count);
+            Assert.Equal("Backup process is compeleted", boxes[1]);
+            Assert.Equal(new[] { "admin@contoso.test/Sent Items.mbox" }, read.files(output("MBOX")));
+        }
+
+        [Fact]
+        public void pdf_merge_that_fails_keeps_the_message_pdfs_and_says_so()
+        {
+            setup.single(user, "Admin#2026");
+            string inbox = Path.Combine(output("PDF"), user, "Inbox");
+            Directory.CreateDirectory(inbox);
+            File.WriteAllText(Path.Combine(inbox, "Draft.pdf"), "%PDF-1.4\n1 0 obj\n<<");
+            global_var.pdf_chk = true;
+            global_var.arr = new List<string> { "Inbox" };
+
+            List<string> boxes = ui.run(() => new frm_backupstatus());
+
+            Assert.Equal(2, boxes.Count);
+            Assert.Equal(new[] { "Draft.pdf", "Quarterly report(1).pdf", "Quarterly report.pdf", "Welcome.pdf" },
+                Directory.GetFiles(inbox).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
         }
 
         [Fact]

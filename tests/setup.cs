@@ -45,6 +45,28 @@ namespace Office365_Backup_and_Restore.Tests
             Environment.SetEnvironmentVariable("EWS_STANDIN_DIR", dir);
         }
 
+        /// <summary>
+        /// Points the stand-in server at a copy of the sample mailboxes with one more folder for
+        /// each path given, such as "alice@contoso.test/Inbox/Archive", holding admin's Welcome
+        /// message (1 June 2023).
+        /// </summary>
+        public static void mailboxes_with(params string[] folders)
+        {
+            string dir = Path.Combine(out_dir, "mailboxes");
+            foreach (string file in Directory.GetFiles(mailboxes(), "*", SearchOption.AllDirectories))
+            {
+                string copy = dir + file.Substring(mailboxes().Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            foreach (string folder in folders)
+            {
+                Directory.CreateDirectory(Path.Combine(dir, folder));
+                File.Copy(Path.Combine(dir, "admin@contoso.test", "Inbox", "03.eml"), Path.Combine(dir, folder, "01.eml"));
+            }
+            Environment.SetEnvironmentVariable("EWS_STANDIN_DIR", dir);
+        }
+
         /// <summary>Waits until done holds, for a minute at most.</summary>
         public static void wait_for(Func<bool> done)
         {

@@ -132,9 +132,9 @@ namespace Office365_Backup_and_Restore.Tests
         }
 
         /// <summary>Shows the status form made by make, as a new options window does.</summary>
-        public static void run(Func<Form> make, Action<Form> during = null)
+        public static List<string> run(Func<Form> make, Action<Form> during = null)
         {
-            run(null, () =>
+            return run(null, () =>
             {
                 Form status = make();
                 status.Show();
@@ -148,9 +148,10 @@ namespace Office365_Backup_and_Restore.Tests
         /// starts the worker; runs during while the worker copies; then answers each box with OK
         /// until the run brings the options window back. The status
         /// window is hidden again at once: the forms write their labels from the worker thread,
-        /// and Mono's libgdiplus is not safe for painting on two threads at a time.
+        /// and Mono's libgdiplus is not safe for painting on two threads at a time. Returns what the
+        /// boxes said.
         /// </summary>
-        public static void run(frm_option options, Func<Form> start, Action<Form> during = null)
+        public static List<string> run(frm_option options, Func<Form> start, Action<Form> during = null)
         {
             ManualResetEventSlim back = new ManualResetEventSlim();
             Form status = null;
@@ -181,6 +182,7 @@ namespace Office365_Backup_and_Restore.Tests
                 status.Dispose();
                 options.Dispose();
             });
+            return texts;
         }
     }
 }
