@@ -112,20 +112,15 @@ namespace Office365_Backup_and_Restore.Tests
         public void mbox_shows_a_folder_it_cannot_write_and_goes_on_with_the_next()
         {
             setup.csv();
-            setup.mailboxes_with("alice@contoso.test/Archive " + new string('x', 244));
-            setup.sign_in();
+            Directory.CreateDirectory(Path.Combine(output("MBOX"), "alice@contoso.test", "Inbox.pst"));
             global_var.mbox_chk = true;
 
             List<string> boxes = ui.run(() => new frm_backup_csv_status());
 
             Assert.Equal(3, boxes.Count);
-            Assert.Equal(new[]
-            {
-                "alice@contoso.test/Inbox.mbox", "alice@contoso.test/Sent Items.mbox",
-                "bob@contoso.test/Inbox.mbox", "bob@contoso.test/Sent Items.mbox"
-            }, read.files(output("MBOX")));
-            Assert.Equal(new[] { "Subject: Hello Alice", "Subject: Old note" },
-                File.ReadAllLines(Path.Combine(output("MBOX"), "alice@contoso.test", "Inbox.mbox")).Where(l => l.StartsWith("Subject: ")));
+            Assert.Equal(new[] { "alice@contoso.test/Sent Items.mbox", "bob@contoso.test/Inbox.mbox", "bob@contoso.test/Sent Items.mbox" }, read.files(output("MBOX")));
+            Assert.Equal(new[] { "Subject: Re: Hello Alice" },
+                File.ReadAllLines(Path.Combine(output("MBOX"), "alice@contoso.test", "Sent Items.mbox")).Where(l => l.StartsWith("Subject: ")));
         }
 
         [Fact]

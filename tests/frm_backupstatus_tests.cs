@@ -178,11 +178,10 @@ namespace Office365_Backup_and_Restore.Tests
         [Fact]
         public void mbox_shows_a_folder_it_cannot_write_and_goes_on_with_the_next()
         {
-            string too_long = "Archive " + new string('x', 244);
             setup.single(user, "Admin#2026");
-            setup.mailboxes_with(user + "/" + too_long);
+            Directory.CreateDirectory(Path.Combine(output("MBOX"), user, "Inbox.pst"));
             global_var.mbox_chk = true;
-            global_var.arr = new List<string> { too_long, "Sent Items" };
+            global_var.arr = new List<string> { "Inbox", "Sent Items" };
             global_var.progress_pst = 2;
 
             List<string> boxes = ui.run(() => new frm_backupstatus());
