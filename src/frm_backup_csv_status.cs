@@ -205,10 +205,10 @@ namespace Office365_Backup_and_Restore
         /// </summary>
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            foreach (var itam in global_var.lstbx1)
+            foreach (var user_id in global_var.lstbx1)
             {
                 
-                lbl_usrid.Text = itam;
+                lbl_usrid.Text = user_id;
 
                 #region Create pst File Code
 
@@ -216,7 +216,7 @@ namespace Office365_Backup_and_Restore
                 {
                     lbl_selectoptn.Text = "PST";
 
-                    string folderName = itam;
+                    string folderName = user_id;
                     // This is a relative path, so the directory is created under the process's
                     // current working directory, not the output folder. CreateDirectory does
                     // nothing if the directory already exists.
@@ -228,12 +228,12 @@ namespace Office365_Backup_and_Restore
                     global_var.save_path = global_var.output + global_var.output_name + "\\PST\\";
 
                     // Create an Outlook PersonalStorage
-                    PersonalStorage personalStorage = PersonalStorage.Create(global_var.save_path + itam + ".pst", FileFormatVersion.Unicode);
+                    PersonalStorage personalStorage = PersonalStorage.Create(global_var.save_path + user_id + ".pst", FileFormatVersion.Unicode);
 
                     ExchangeMailboxInfo mailboxInfo1 = null;
                     FolderInfo inboxFolder = null;
 
-                    mailboxInfo1 = global_var.client.GetMailboxInfo(itam);
+                    mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
 
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);//Subfolders in "Root Mailbox" folder
 
@@ -331,7 +331,7 @@ namespace Office365_Backup_and_Restore
                     if (global_var.split == true)
                     {
                         long spt;
-                        FileInfo f1 = new FileInfo(global_var.save_path + itam + ".pst");
+                        FileInfo f1 = new FileInfo(global_var.save_path + user_id + ".pst");
                         long pstfl = f1.Length;
 
                         // split_size holds text such as "500 MB" or "2 GB". Replace leaves a
@@ -358,7 +358,7 @@ namespace Office365_Backup_and_Restore
                         if (pstfl >= spt)
                         {
 
-                            string filePath = @global_var.save_path + itam + ".pst";
+                            string filePath = @global_var.save_path + user_id + ".pst";
 
                             using (PersonalStorage pst = PersonalStorage.FromFile(filePath))
                             {
@@ -369,7 +369,7 @@ namespace Office365_Backup_and_Restore
 
                             // The unsplit file is deleted only after the using block has closed
                             // it; deleting it while open would throw.
-                            System.IO.File.Delete(@global_var.save_path + itam + ".pst");
+                            System.IO.File.Delete(@global_var.save_path + user_id + ".pst");
                         }
                     }
                     MessageBox.Show("Backup process is compeleted", "Office 365 Backup & Restore", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -388,10 +388,10 @@ namespace Office365_Backup_and_Restore
                     System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MSG");
                     global_var.save_path = global_var.output + global_var.output_name + "\\MSG\\";
 
-                    string folderName = itam;
+                    string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(itam);
+                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
                     String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);//Subfolders in "Root Mailbox" folder
 
@@ -414,14 +414,14 @@ namespace Office365_Backup_and_Restore
                         { j++; continue; }
                         if (folderInfo.DisplayName.ToString() == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = itam + "\\" + folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "\\" + folderInfo.DisplayName.ToString();
                         lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
                         lbl_foldernm.Text = folderInfo.DisplayName.ToString();
                             prgrsbr_overall.Minimum = 0;
                             prgrsbr_overall.Maximum = folderInfoCollection.Count;
                         prgrsbr_overall.Value = j;
                         global_var.count_val = 0;
-                            ListMessagesInFolder(global_var.client, folderInfo, folderName, itam);
+                            ListMessagesInFolder(global_var.client, folderInfo, folderName, user_id);
 
                         j++;
 
@@ -442,12 +442,12 @@ namespace Office365_Backup_and_Restore
                     System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EML");
                     global_var.save_path = global_var.output + global_var.output_name + "\\EML\\";
 
-                    string folderName = itam;
+                    string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
                     
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(itam);
+                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
                     String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
@@ -465,14 +465,14 @@ namespace Office365_Backup_and_Restore
                         { j++; continue; }
                         if (folderInfo.DisplayName.ToString() == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = itam + "/" + folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
                         lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
 
 
                         prgrsbr_overall.Minimum = 0;
                         prgrsbr_overall.Maximum = folderInfoCollection.Count;
                         prgrsbr_overall.Value = j;
-                        emlListMessagesInFolder(global_var.client, folderInfo, folderName, itam);
+                        emlListMessagesInFolder(global_var.client, folderInfo, folderName, user_id);
 
 
 
@@ -494,10 +494,10 @@ namespace Office365_Backup_and_Restore
                     System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EMLX");
                     global_var.save_path = global_var.output + global_var.output_name + "\\EMLX\\";
 
-                    string folderName = itam;
+                    string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(itam);
+                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
                     String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
@@ -517,10 +517,10 @@ namespace Office365_Backup_and_Restore
                         { j++; continue; }
                         if (folderInfo.DisplayName.ToString() == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = itam + "/" + folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
                         lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
                         prgrsbr_overall.Value = j;
-                        emlxListMessagesInFolder1(global_var.client, folderInfo, folderName, itam);
+                        emlxListMessagesInFolder1(global_var.client, folderInfo, folderName, user_id);
                         
 
                         j++;
@@ -543,12 +543,12 @@ namespace Office365_Backup_and_Restore
                     System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
                     System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX");
 
-                    string folderName = itam;
+                    string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX\\" + folderName);
                     String savePath = global_var.output + global_var.output_name + "\\MBOX\\" + folderName + "\\";
 
                     System.Net.NetworkCredential cred = new System.Net.NetworkCredential(global_var.user_name, global_var.user_pass, "");
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(itam);
+                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     prgrsbr_overall.Maximum = folderInfoCollection.Count;
@@ -577,7 +577,7 @@ namespace Office365_Backup_and_Restore
                             if (folderInfo.DisplayName.ToString() == "Files")
                             { j++; continue; }
 
-                            lbl_srcpath.Text = itam + "/" + folderInfo.DisplayName.ToString();
+                            lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
                             lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName.ToString();
                             lbl_foldernm.Text = folderInfo.DisplayName.ToString();
                             prgrsbr_overall.Minimum = 0;
@@ -653,7 +653,7 @@ namespace Office365_Backup_and_Restore
                             if (folderInfo.DisplayName.ToString() == "Files")
                             { j++; continue; }
 
-                            lbl_srcpath.Text = itam + "/" + folderInfo.DisplayName.ToString();
+                            lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
                             lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName.ToString();
                             lbl_foldernm.Text = folderInfo.DisplayName.ToString();
                             prgrsbr_overall.Minimum = 0;
@@ -714,10 +714,10 @@ namespace Office365_Backup_and_Restore
                     global_var.save_path = global_var.output + global_var.output_name + "\\PDF\\";
                   
 
-                    string folderName = itam;
+                    string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(itam);
+                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
                     String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
@@ -735,7 +735,7 @@ namespace Office365_Backup_and_Restore
                         { j++; continue; }
                         if (folderInfo.DisplayName.ToString() == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = itam + "/" + folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
                         lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
                         lbl_foldernm.Text = folderInfo.DisplayName.ToString();
                         prgrsbr_overall.Minimum = 0;
@@ -744,7 +744,7 @@ namespace Office365_Backup_and_Restore
 
                         prgrsbr_overall.Value = j;
                         global_var.count_val = 0;
-                        emlListMessagesInFolder_html(global_var.client, folderInfo, folderName, itam);
+                        emlListMessagesInFolder_html(global_var.client, folderInfo, folderName, user_id);
 
 
 
@@ -779,7 +779,7 @@ namespace Office365_Backup_and_Restore
 
 
         //helper method to recursively list messages in all subfolders of the current folders
-        private void ListMessagesInFolder(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string itame)
+        private void ListMessagesInFolder(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
         {
             int i = 0;
             // Must be empty when a message starts; each naming branch clears it after saving.
@@ -916,19 +916,19 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        // The "From" part of these names is itame, the mailbox id passed down from
+                        // The "From" part of these names is user_id, the mailbox id passed down from
                         // DoWork, not the message's sender.
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg"))
                                 i1++;
 
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg");
                         }
                         else
                         {
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg");
                         }
                         j++;
                         subject_val1.Clear();
@@ -943,17 +943,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg"))
                                 i1++;
 
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".msg");
                         }
                         else
                         {
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".msg");
                         }
 
                         j++;
@@ -969,17 +969,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".msg"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".msg"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".msg");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".msg");
                         }
                         j++;
                         subject_val1.Clear();
@@ -993,17 +993,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".msg"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".msg"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".msg");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".msg");
                         }
 
                         j++;
@@ -1019,17 +1019,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".msg"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".msg"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".msg");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".msg");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".msg");
                         }
 
                         j++;
@@ -1091,7 +1091,7 @@ namespace Office365_Backup_and_Restore
                         }
                         // destnFolder becomes the child's rootFolder, so the disk tree mirrors the
                         // mailbox tree, e.g. user1\Inbox\Work for a "Work" folder under "Inbox".
-                        ListMessagesInFolder(client, subfolder, destnFolder, itame);
+                        ListMessagesInFolder(client, subfolder, destnFolder, user_id);
                     }
                 }
             }
@@ -1102,7 +1102,7 @@ namespace Office365_Backup_and_Restore
         /// EMLX export with the same layout and naming as ListMessagesInFolder. Errors in the
         /// subfolder pass are shown in a message box instead of being dropped.
         /// </summary>
-        private void emlxListMessagesInFolder1(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string itame)
+        private void emlxListMessagesInFolder1(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
         {
             int i = 0;
             StringBuilder subject_val1 = new StringBuilder();
@@ -1212,17 +1212,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx"))
                                 i1++;
 
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx");
                         }
                         else
                         {
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx");
                         }
                         j++;
                         subject_val1.Clear();
@@ -1236,17 +1236,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx"))
                                 i1++;
 
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".emlx");
                         }
                         else
                         {
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".emlx");
                         }
 
 
@@ -1263,17 +1263,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".emlx"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".emlx"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".emlx");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".emlx");
                         }
                         j++;
                         subject_val1.Clear();
@@ -1286,17 +1286,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".emlx"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".emlx"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".emlx");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".emlx");
                         }
                         j++;
 
@@ -1310,17 +1310,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".emlx"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".emlx"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".emlx");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".emlx");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".emlx");
                         }
                         j++;
                         subject_val1.Clear();
@@ -1375,7 +1375,7 @@ namespace Office365_Backup_and_Restore
                         {
                             break;
                         }
-                        emlxListMessagesInFolder1(client, subfolder, destnFolder, itame);
+                        emlxListMessagesInFolder1(client, subfolder, destnFolder, user_id);
                     }
                 }
             }
@@ -1394,7 +1394,7 @@ namespace Office365_Backup_and_Restore
         /// true then embeds them into that message's PDF, while email_optn1 false also saves them
         /// under Attachments for the folder-level merge.
         /// </summary>
-        private void emlListMessagesInFolder_html(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string itame)
+        private void emlListMessagesInFolder_html(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
         {
             int i = 0;
             StringBuilder subject_val1 = new StringBuilder();
@@ -1671,17 +1671,17 @@ namespace Office365_Backup_and_Restore
 
                         int i2 = 0;
 
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf"))
                         {
                             i2 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf"))
                                 i2++;
 
-                            File.WriteAllBytes(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf", pdfBytes);
+                            File.WriteAllBytes(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf", pdfBytes);
                         }
                         else
                         {
-                            System.IO.File.WriteAllBytes(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf", pdfBytes);
+                            System.IO.File.WriteAllBytes(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf", pdfBytes);
                         }
 
                         foreach (Attachment attch in msg1.Attachments)
@@ -1716,7 +1716,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
+                                    attachment(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1750,17 +1750,17 @@ namespace Office365_Backup_and_Restore
 
                         int i2 = 0;
 
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf"))
                         {
                             i2 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf"))
                                 i2++;
 
-                            File.WriteAllBytes(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf", pdfBytes);
+                            File.WriteAllBytes(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i2 + ")" + ".pdf", pdfBytes);
                         }
                         else
                         {
-                            System.IO.File.WriteAllBytes(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf", pdfBytes);
+                            System.IO.File.WriteAllBytes(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".pdf", pdfBytes);
                         }
 
 
@@ -1798,7 +1798,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
+                                    attachment(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1829,17 +1829,17 @@ namespace Office365_Backup_and_Restore
 
                         int i2 = 0;
 
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".pdf"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".pdf"))
                         {
                             i2 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf"))
                                 i2++;
 
-                            File.WriteAllBytes(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf", pdfBytes);
+                            File.WriteAllBytes(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf", pdfBytes);
                         }
                         else
                         {
-                            System.IO.File.WriteAllBytes(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString()  + ".pdf", pdfBytes);
+                            System.IO.File.WriteAllBytes(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString()  + ".pdf", pdfBytes);
                         }
                         foreach (Attachment attch in msg1.Attachments)
                         {
@@ -1874,7 +1874,7 @@ namespace Office365_Backup_and_Restore
                                 {
 
 
-                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
+                                    attachment(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1906,17 +1906,17 @@ namespace Office365_Backup_and_Restore
 
                         int i2 = 0;
 
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".pdf"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".pdf"))
                         {
                             i2 = 1;
-                            while (System.IO.File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf"))
+                            while (System.IO.File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf"))
                                 i2++;
 
-                            File.WriteAllBytes(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf", pdfBytes);
+                            File.WriteAllBytes(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf", pdfBytes);
                         }
                         else
                         {
-                            System.IO.File.WriteAllBytes(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".pdf", pdfBytes);
+                            System.IO.File.WriteAllBytes(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".pdf", pdfBytes);
                         }
 
                         foreach (Attachment attch in msg1.Attachments)
@@ -1951,7 +1951,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
+                                    attachment(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -1982,17 +1982,17 @@ namespace Office365_Backup_and_Restore
 
                         int i2 = 0;
 
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".pdf"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".pdf"))
                         {
                             i2 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf"))
                                 i2++;
 
-                            File.WriteAllBytes(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf", pdfBytes);
+                            File.WriteAllBytes(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i2 + ")" + ".pdf", pdfBytes);
                         }
                         else
                         {
-                            System.IO.File.WriteAllBytes(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".pdf", pdfBytes);
+                            System.IO.File.WriteAllBytes(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".pdf", pdfBytes);
                         }
 
                         foreach (Attachment attch in msg1.Attachments)
@@ -2026,7 +2026,7 @@ namespace Office365_Backup_and_Restore
                                 try
                                 {
 
-                                    attachment(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
+                                    attachment(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + (i2 > 0 ? "(" + i2 + ")" : ""), att_file_name, "attachment" + k);
 
                                 }
                                 catch (Exception ex)
@@ -2186,7 +2186,7 @@ namespace Office365_Backup_and_Restore
                         {
                             break;
                         }
-                        emlListMessagesInFolder_html(client, subfolder, destnFolder, itame);
+                        emlListMessagesInFolder_html(client, subfolder, destnFolder, user_id);
                     }
                 }
             }
@@ -2443,7 +2443,7 @@ namespace Office365_Backup_and_Restore
         /// EML export for one folder and, recursively, its subfolders, into
         /// save_path\rootFolder\&lt;folder&gt;, with file names chosen by cmb_chk.
         /// </summary>
-        private void emlListMessagesInFolder(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string itame)
+        private void emlListMessagesInFolder(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
         {
             int i = 0;
             StringBuilder subject_val1 = new StringBuilder();
@@ -2568,17 +2568,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml");
                         }
                         j++;
                         subject_val1.Clear();
@@ -2591,17 +2591,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml"))
+                        if (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + itame + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml");
+                            msg.Save(exportPath + user_id + "-" + subject_val1.ToString() + "-" + s_d1 + ".eml");
                         }
 
                         j++;
@@ -2617,17 +2617,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".eml");
                         }
                         j++;
                         subject_val1.Clear();
@@ -2641,17 +2641,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".eml");
                         }
 
                         j++;
@@ -2667,17 +2667,17 @@ namespace Office365_Backup_and_Restore
                         s_d1 = s_d1.Replace("/", "-").Replace("\\", "-");
 
                         int i1 = 0;
-                        if (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml"))
+                        if (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".eml"))
                         {
                             i1 = 1;
-                            while (File.Exists(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
+                            while (File.Exists(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml"))
                                 i1++;
 
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + "(" + i1 + ")" + ".eml");
                         }
                         else
                         {
-                            msg.Save(exportPath + s_d1 + "-" + itame + "-" + subject_val1.ToString() + ".eml");
+                            msg.Save(exportPath + s_d1 + "-" + user_id + "-" + subject_val1.ToString() + ".eml");
                         }
 
                         j++;
@@ -2730,7 +2730,7 @@ namespace Office365_Backup_and_Restore
                         {
                             break;
                         }
-                        emlListMessagesInFolder(client, subfolder, destnFolder, itame);
+                        emlListMessagesInFolder(client, subfolder, destnFolder, user_id);
                     }
                 }
             }
