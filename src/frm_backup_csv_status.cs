@@ -197,7 +197,7 @@ namespace Office365_Backup_and_Restore
 
 
         /// <summary>
-        /// Runs on the worker thread. For each id in global_var.lstbx1 it runs every enabled format
+        /// Runs on the worker thread. For each id in global_var.user_ids it runs every enabled format
         /// in a fixed order: PST, MSG, EML, EMLX, MBOX, PDF. Each block sets global_var.save_path
         /// before calling its helpers, which read it. Each block ends with its own completion box,
         /// so 3 users with 2 formats show 6 boxes. An exception not caught inside a block leaves
@@ -205,7 +205,7 @@ namespace Office365_Backup_and_Restore
         /// </summary>
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            foreach (var user_id in global_var.lstbx1)
+            foreach (var user_id in global_var.user_ids)
             {
                 
                 lbl_usrid.Text = user_id;
@@ -751,10 +751,10 @@ namespace Office365_Backup_and_Restore
                         j++;
 
                     }
-                    // With email_att1 on, the per-user Attachments folder is removed at the end.
+                    // With email_att_embed on, the per-user Attachments folder is removed at the end.
                     // Directory.Delete without the recursive flag throws IOException if a
                     // subdirectory is still inside.
-                    if (global_var.email_att1 == true)
+                    if (global_var.email_att_embed == true)
                     {
                         if (System.IO.Directory.Exists(global_var.save_path + folderName + "\\Attachments"))
                         {
@@ -1389,9 +1389,9 @@ namespace Office365_Backup_and_Restore
         /// PDF export for one folder and, recursively, its subfolders. Each message is rendered to
         /// HTML in a temp folder, read back, and converted from an HTML string to PDF with NReco.
         /// The PDF is written to exportPath with the same "(n)" collision suffix as the other
-        /// formats. Attachments depend on two flags. With email_att1 false they are saved only
-        /// under the Attachments folder. With email_att1 true a copy also goes to tmp; email_optn1
-        /// true then embeds them into that message's PDF, while email_optn1 false also saves them
+        /// formats. Attachments depend on two flags. With email_att_embed false they are saved only
+        /// under the Attachments folder. With email_att_embed true a copy also goes to tmp; email_optn_all
+        /// true then embeds them into that message's PDF, while email_optn_all false also saves them
         /// under Attachments for the folder-level merge.
         /// </summary>
         private void emlListMessagesInFolder_html(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
@@ -1528,19 +1528,19 @@ namespace Office365_Backup_and_Restore
 
                         foreach (Attachment attch in msg1.Attachments)
                         {
-                            // With email_att1 false, attachments are kept only as loose files in
+                            // With email_att_embed false, attachments are kept only as loose files in
                             // the Attachments folder.
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -1555,7 +1555,7 @@ namespace Office365_Backup_and_Restore
                             }
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -1610,17 +1610,17 @@ namespace Office365_Backup_and_Restore
                         foreach (Attachment attch in msg1.Attachments)
                         {
 
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -1632,7 +1632,7 @@ namespace Office365_Backup_and_Restore
                             }
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -1687,17 +1687,17 @@ namespace Office365_Backup_and_Restore
                         foreach (Attachment attch in msg1.Attachments)
                         {
 
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -1709,7 +1709,7 @@ namespace Office365_Backup_and_Restore
                             }
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -1768,17 +1768,17 @@ namespace Office365_Backup_and_Restore
                         foreach (Attachment attch in msg1.Attachments)
                         {
 
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -1791,7 +1791,7 @@ namespace Office365_Backup_and_Restore
 
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -1843,17 +1843,17 @@ namespace Office365_Backup_and_Restore
                         }
                         foreach (Attachment attch in msg1.Attachments)
                         {
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -1866,7 +1866,7 @@ namespace Office365_Backup_and_Restore
 
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -1921,17 +1921,17 @@ namespace Office365_Backup_and_Restore
 
                         foreach (Attachment attch in msg1.Attachments)
                         {
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -1944,7 +1944,7 @@ namespace Office365_Backup_and_Restore
 
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -1997,17 +1997,17 @@ namespace Office365_Backup_and_Restore
 
                         foreach (Attachment attch in msg1.Attachments)
                         {
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -2019,7 +2019,7 @@ namespace Office365_Backup_and_Restore
                             }
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -2073,17 +2073,17 @@ namespace Office365_Backup_and_Restore
 
                         foreach (Attachment attch in msg1.Attachments)
                         {
-                            if (global_var.email_att1 == false)
+                            if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));
                             }
                             else
                             {
-                                if (global_var.email_att1 == true)
+                                if (global_var.email_att_embed == true)
                                 {
                                     attch.Save(tmp + attch.Name.Replace(":", ""));
 
-                                    if (global_var.email_optn1 == false)
+                                    if (global_var.email_optn_all == false)
                                     {
                                         attch.Save(att_path + attch.Name.Replace(":", ""));
                                     }
@@ -2095,7 +2095,7 @@ namespace Office365_Backup_and_Restore
                             }
                         }
 
-                        if (global_var.email_att1 == true && global_var.email_optn1 == true)
+                        if (global_var.email_att_embed == true && global_var.email_optn_all == true)
                         {
                             if (msg1.Attachments.Count > 0)
                             {
@@ -2129,17 +2129,17 @@ namespace Office365_Backup_and_Restore
 
             }
 
-            if (global_var.email_optn1 == false)
+            if (global_var.email_optn_all == false)
             {
                 // This must run before the subfolder recursion below. At this point the folder's
                 // directory holds only this folder's per-message PDFs. mrg_pdf can therefore merge
                 // them into one file beside the directory, then delete them and the directory
                 // itself. A child folder's directory is created later, at the same path, by the
-                // child's own call. The merge happens only when email_optn1 is false; with it
+                // child's own call. The merge happens only when email_optn_all is false; with it
                 // true, the per-message PDFs are left as they are.
                 mrg_pdf(exportPath1, folderInfo.DisplayName, path_backup);
 
-                if (global_var.email_att1 == true)
+                if (global_var.email_att_embed == true)
                 {
                     // In this mode the copies in tmp are never embedded per message, so they are
                     // cleared here.

@@ -285,18 +285,18 @@ namespace Office365_Backup_and_Restore
                 ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 prgrsbr_overall.Minimum = 0;
                 prgs = 0;
-                prgrsbr_overall.Maximum = global_var.arr.Count();
+                prgrsbr_overall.Maximum = global_var.selected_folders.Count();
                 string uri = client.GetMailboxInfo().RootUri;
                 // Only the top-level folders under the mailbox root are listed here. Deeper
                 // folders are reached by the recursive helpers.
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);                
-                lbl_foldercnt.Text = global_var.arr.Count.ToString();
-                // Each top-level folder is processed once for every arr entry equal to its display
+                lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
+                // Each top-level folder is processed once for every selected_folders entry equal to its display
                 // name. The stop check breaks only the inner loop; the outer loop keeps scanning
                 // but breaks again at every later match, so nothing more is written.
                 foreach (ExchangeFolderInfo folderInfo in folderInfos)
                 {
-                    foreach (string st in global_var.arr)
+                    foreach (string st in global_var.selected_folders)
                     {
                         if (st == folderInfo.DisplayName)
                         {
@@ -339,13 +339,13 @@ namespace Office365_Backup_and_Restore
                 ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);               
-                lbl_foldercnt.Text = global_var.arr.Count.ToString();
+                lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
                 prgrsbr_overall.Minimum = 0;
                 prgs = 0;
-                prgrsbr_overall.Maximum = global_var.arr.Count();
+                prgrsbr_overall.Maximum = global_var.selected_folders.Count();
                 foreach (ExchangeFolderInfo folderInfo in folderInfos)
                 {
-                    foreach (string st in global_var.arr)
+                    foreach (string st in global_var.selected_folders)
                     {
                         if (st == folderInfo.DisplayName)
                         {
@@ -391,14 +391,14 @@ namespace Office365_Backup_and_Restore
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, domain);
                 prgrsbr_overall.Minimum = 0;
                 prgs = 0;
-                prgrsbr_overall.Maximum = global_var.arr.Count();
+                prgrsbr_overall.Maximum = global_var.selected_folders.Count();
                 ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);
-                lbl_foldercnt.Text = global_var.arr.Count.ToString();
+                lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
                 foreach (ExchangeFolderInfo folderInfo in folderInfos)
                 {
-                    foreach (string st in global_var.arr)
+                    foreach (string st in global_var.selected_folders)
                     {
                         if (st == folderInfo.DisplayName)
                         {
@@ -417,7 +417,7 @@ namespace Office365_Backup_and_Restore
                                     lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
                                     // This branch leaves lbl_foldernm and count_val to
                                     // emlListMessagesInFolder, which sets them when the folder's
-                                    // name is in arr.
+                                    // name is in selected_folders.
                                     emlListMessagesInFolder(client, folderInfo, user_id);
                                 }
                             }
@@ -440,11 +440,11 @@ namespace Office365_Backup_and_Restore
                 ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);
-                lbl_foldercnt.Text = global_var.arr.Count.ToString();
+                lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
                 prgrsbr_overall.Minimum = 0;
                 prgs = 0;
                 // The MBOX overall bar is scaled to progress_pst and advanced with prgs, one step
-                // per matching arr entry.
+                // per matching selected_folders entry.
                 prgrsbr_overall.Maximum = global_var.progress_pst;
                    
                     if (global_var.chkdate == true)
@@ -457,7 +457,7 @@ namespace Office365_Backup_and_Restore
                         int i = 0;
                         foreach (ExchangeFolderInfo folderInfo in folderInfos)
                         {
-                            foreach (string st in global_var.arr)
+                            foreach (string st in global_var.selected_folders)
                             {
                                 if (st == folderInfo.DisplayName)
                                 {
@@ -526,7 +526,7 @@ namespace Office365_Backup_and_Restore
                         int i = 0;
                         foreach (ExchangeFolderInfo folderInfo in folderInfos)
                         {
-                            foreach (string st in global_var.arr)
+                            foreach (string st in global_var.selected_folders)
                             {
                                 if (st == folderInfo.DisplayName)
                                 {
@@ -580,13 +580,13 @@ namespace Office365_Backup_and_Restore
                 ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);                
-                lbl_foldercnt.Text = global_var.arr.Count.ToString();
+                lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
                 prgrsbr_overall.Minimum = 0;
                 prgs = 0;
-                prgrsbr_overall.Maximum = global_var.arr.Count();
+                prgrsbr_overall.Maximum = global_var.selected_folders.Count();
                 foreach (ExchangeFolderInfo folderInfo in folderInfos)
                 {
-                    foreach (string st in global_var.arr)
+                    foreach (string st in global_var.selected_folders)
                     {
                         if (st == folderInfo.DisplayName)
                         {
@@ -628,14 +628,14 @@ namespace Office365_Backup_and_Restore
 
         }
         /// <summary>
-        /// Adds folderInfo to fc when its display name is in arr, then descends into every child
+        /// Adds folderInfo to fc when its display name is in selected_folders, then descends into every child
         /// whether or not the child is selected. A selected folder below an unselected one is still
         /// found. Any listing error ends the descent of that branch without notice.
         /// </summary>
         void ListSubFolders(Aspose.Email.Clients.Exchange.WebService.IEWSClient client, ExchangeFolderInfo folderInfo)
         {
             int count = 0;
-            foreach (string st in global_var.arr)
+            foreach (string st in global_var.selected_folders)
             {
                 while (pause == true)
                     Application.DoEvents();
@@ -674,7 +674,7 @@ namespace Office365_Backup_and_Restore
         /// recurses into the children with this folder's path as their root. The disk tree
         /// therefore mirrors the mailbox: "user\Inbox", then "user\Inbox\Projects". A directory is
         /// created for every folder visited, selected or not. Messages are written only when the
-        /// display name equals an arr entry, so a nested folder that shares a selected name is
+        /// display name equals an selected_folders entry, so a nested folder that shares a selected name is
         /// exported too.
         /// </summary>
         void ListMessagesInFolder(Aspose.Email.Clients.Exchange.WebService.IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder)
@@ -684,11 +684,11 @@ namespace Office365_Backup_and_Restore
             string folder = rootFolder + "\\" + folderInfo.DisplayName;
             System.IO.Directory.CreateDirectory(global_var.save_path + folder);
             string folder1 = global_var.save_path + folder + "\\";
-            foreach (string st in global_var.arr)
+            foreach (string st in global_var.selected_folders)
             {
                 if (st == folderInfo.DisplayName)
                 {
-                    // prgs moves once per matching arr entry, before any message is read.
+                    // prgs moves once per matching selected_folders entry, before any message is read.
                     prgs++;
                     ExchangeMessageInfoCollection messageInfos = null;
                     if (global_var.chkdate == true)
@@ -929,7 +929,7 @@ namespace Office365_Backup_and_Restore
             string folder = rootFolder + "\\" + folderInfo.DisplayName;
             System.IO.Directory.CreateDirectory(global_var.save_path + folder);
             string folder1 = global_var.save_path + folder + "\\";
-            foreach (string st in global_var.arr)
+            foreach (string st in global_var.selected_folders)
             {
                 if (st == folderInfo.DisplayName)
                 {
@@ -1150,7 +1150,7 @@ namespace Office365_Backup_and_Restore
             string folder = rootFolder + "\\" + folderInfo.DisplayName;
             System.IO.Directory.CreateDirectory(global_var.save_path + folder);
             string folder1 = global_var.save_path + folder + "\\";
-            foreach (string st in global_var.arr)
+            foreach (string st in global_var.selected_folders)
             {
                 if (st == folderInfo.DisplayName)
                 {
@@ -1413,7 +1413,7 @@ namespace Office365_Backup_and_Restore
                     File.Delete(file);
             }
 
-            foreach (string st in global_var.arr)
+            foreach (string st in global_var.selected_folders)
             {
                 if (st == folderInfo.DisplayName)
                 {

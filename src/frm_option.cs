@@ -67,9 +67,9 @@ namespace Office365_Backup_and_Restore
         {
             if (ofd_csv.ShowDialog(this) != DialogResult.OK)
                 return;
-            global_var.lstbx1 = File.ReadAllLines(ofd_csv.FileName).Where(line => line.Trim() != "").Select(line => line.Split(',')[0].Trim()).ToList();
+            global_var.user_ids = File.ReadAllLines(ofd_csv.FileName).Where(line => line.Trim() != "").Select(line => line.Split(',')[0].Trim()).ToList();
             lst_users.Items.Clear();
-            lst_users.Items.AddRange(global_var.lstbx1.ToArray());
+            lst_users.Items.AddRange(global_var.user_ids.ToArray());
         }
 
         private void btn_browse_Click(object sender, EventArgs e)
@@ -82,7 +82,7 @@ namespace Office365_Backup_and_Restore
         private void btn_backup_Click(object sender, EventArgs e)
         {
             List<TreeNode> checked_nodes = all_nodes(tree_folders.Nodes).Where(node => node.Checked).ToList();
-            global_var.arr = checked_nodes.Select(node => node.Text).ToList();
+            global_var.selected_folders = checked_nodes.Select(node => node.Text).ToList();
             global_var.pst_path = checked_nodes.Select(node => node.FullPath).ToList();
             global_var.progress_pst = checked_nodes.Count;
             global_var.pst_chk = chk_pst.Checked;
@@ -98,15 +98,15 @@ namespace Office365_Backup_and_Restore
             global_var.todt = dtp_to.Value.Date;
             global_var.split = chk_split.Checked;
             global_var.split_size = cmb_split_size.Text;
-            global_var.email_att1 = rdo_att_embed.Checked;
+            global_var.email_att_embed = rdo_att_embed.Checked;
             global_var.email_att = rdo_att_embed.Checked ? "EMBED_ATT" : "SAVE_ATT_FOLDER";
-            global_var.email_optn1 = rdo_pdf_each.Checked;
+            global_var.email_optn_all = rdo_pdf_each.Checked;
             global_var.email_optn = rdo_pdf_each.Checked ? "ALL_OPTION" : "NO_OPTION";
             global_var.output = txt_output.Text.EndsWith("\\") || txt_output.Text.EndsWith("/") ? txt_output.Text : txt_output.Text + Path.DirectorySeparatorChar;
             global_var.output_name = txt_backup_name.Text;
             global_var.frm_option = this;
             this.Hide();
-            if (global_var.lstbx1.Count > 0)
+            if (global_var.user_ids.Count > 0)
                 new frm_backup_csv_status().Show();
             else
                 new frm_backupstatus().Show();

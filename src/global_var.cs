@@ -27,7 +27,7 @@ namespace Office365_Backup_and_Restore
         public static bool pst_chk, msg_chk, eml_chk, emlx_chk, mbox_chk, pdf_chk, chk_ml;
         public static bool chkdate, split;
         /// <summary>The CSV form's forms of email_att (true = embed) and email_optn (true = ALL_OPTION).</summary>
-        public static bool email_att1, email_optn1;
+        public static bool email_att_embed, email_optn_all;
         /// <summary>True while the CSV form's worker runs.</summary>
         public static bool wait;
         public static DateTime frmdt, todt;
@@ -35,11 +35,11 @@ namespace Office365_Backup_and_Restore
         /// <summary>How many folders are selected.</summary>
         public static int progress_pst;
         /// <summary>Display names of the selected folders.</summary>
-        public static List<string> arr = new List<string>();
+        public static List<string> selected_folders = new List<string>();
         /// <summary>Tree paths of the selected folders: "user", "user\Inbox", "user\Inbox\Projects".</summary>
         public static List<string> pst_path = new List<string>();
         /// <summary>Mailbox ids read from the users CSV.</summary>
-        public static List<string> lstbx1 = new List<string>();
+        public static List<string> user_ids = new List<string>();
         /// <summary>The signed-in client the CSV form uses for every mailbox.</summary>
         public static IEWSClient client;
         /// <summary>The options window the status forms return to.</summary>

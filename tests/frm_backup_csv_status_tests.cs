@@ -94,7 +94,7 @@ namespace Office365_Backup_and_Restore.Tests
         public void eml_and_mbox_keep_only_messages_in_the_date_range()
         {
             setup.csv();
-            global_var.lstbx1 = new List<string> { "alice@contoso.test" };
+            global_var.user_ids = new List<string> { "alice@contoso.test" };
             global_var.eml_chk = true;
             global_var.mbox_chk = true;
             global_var.chkdate = true;
@@ -127,7 +127,7 @@ namespace Office365_Backup_and_Restore.Tests
         public void pdf_merge_that_fails_keeps_the_message_pdfs_and_says_so()
         {
             setup.csv();
-            global_var.lstbx1 = new List<string> { "alice@contoso.test" };
+            global_var.user_ids = new List<string> { "alice@contoso.test" };
             string inbox = Path.Combine(output("PDF"), "alice@contoso.test", "Inbox");
             Directory.CreateDirectory(inbox);
             File.WriteAllText(Path.Combine(inbox, "Draft.pdf"), "%PDF-1.4\n1 0 obj\n<<");
@@ -143,7 +143,7 @@ namespace Office365_Backup_and_Restore.Tests
         public void a_mailbox_id_with_no_mailbox_is_shown_after_the_ones_before_it()
         {
             setup.csv();
-            global_var.lstbx1 = new List<string> { "alice@contoso.test", "nobody@contoso.test" };
+            global_var.user_ids = new List<string> { "alice@contoso.test", "nobody@contoso.test" };
             global_var.eml_chk = true;
 
             List<string> boxes = ui.run(() => new frm_backup_csv_status());
@@ -173,8 +173,8 @@ namespace Office365_Backup_and_Restore.Tests
         {
             setup.csv();
             global_var.pdf_chk = true;
-            global_var.email_att1 = true;
-            global_var.email_optn1 = true;
+            global_var.email_att_embed = true;
+            global_var.email_optn_all = true;
 
             ui.run(() => new frm_backup_csv_status());
 
@@ -191,7 +191,7 @@ namespace Office365_Backup_and_Restore.Tests
             setup.csv();
             setup.generated_mailbox(3, 512 * 1024, "carol@contoso.test");
             setup.sign_in();
-            global_var.lstbx1 = new List<string> { "carol@contoso.test" };
+            global_var.user_ids = new List<string> { "carol@contoso.test" };
             global_var.pst_chk = true;
             global_var.split = true;
             global_var.split_size = "1 MB";
@@ -209,7 +209,7 @@ namespace Office365_Backup_and_Restore.Tests
         public void mbox_holds_each_folder_with_its_subfolders_only()
         {
             setup.csv();
-            global_var.lstbx1 = new List<string> { "alice@contoso.test" };
+            global_var.user_ids = new List<string> { "alice@contoso.test" };
             global_var.mbox_chk = true;
 
             ui.run(() => new frm_backup_csv_status());
@@ -226,7 +226,7 @@ namespace Office365_Backup_and_Restore.Tests
         public void eml_names_follow_the_pattern_as_msg_and_emlx_do(string pattern, string first, string second)
         {
             setup.csv();
-            global_var.lstbx1 = new List<string> { "bob@contoso.test" };
+            global_var.user_ids = new List<string> { "bob@contoso.test" };
             global_var.eml_chk = true;
             global_var.cmb_chk = pattern;
 
@@ -242,10 +242,10 @@ namespace Office365_Backup_and_Restore.Tests
         public void pdf_per_message_embeds_each_messages_attachments_when_names_collide(string pattern, string name)
         {
             setup.csv();
-            global_var.lstbx1 = new List<string> { "admin@contoso.test" };
+            global_var.user_ids = new List<string> { "admin@contoso.test" };
             global_var.pdf_chk = true;
-            global_var.email_att1 = true;
-            global_var.email_optn1 = true;
+            global_var.email_att_embed = true;
+            global_var.email_optn_all = true;
             global_var.cmb_chk = pattern;
 
             ui.run(() => new frm_backup_csv_status());

@@ -89,7 +89,7 @@ namespace Office365_Backup_and_Restore.Tests
             setup.single(user, "Admin#2026");
             global_var.msg_chk = true;
             global_var.cmb_chk = "Subject +Date(DD-MM-YYYY)";
-            global_var.arr = new List<string> { "Inbox", "Projects" };
+            global_var.selected_folders = new List<string> { "Inbox", "Projects" };
 
             ui.run(() => new frm_backupstatus());
 
@@ -110,7 +110,7 @@ namespace Office365_Backup_and_Restore.Tests
             setup.single(user, "Admin#2026");
             global_var.emlx_chk = true;
             global_var.chk_ml = true;
-            global_var.arr = new List<string> { "Sent Items" };
+            global_var.selected_folders = new List<string> { "Sent Items" };
 
             ui.run(() => new frm_backupstatus());
 
@@ -128,7 +128,7 @@ namespace Office365_Backup_and_Restore.Tests
         {
             setup.single(user, "Admin#2026");
             global_var.eml_chk = true;
-            global_var.arr = new List<string> { "Inbox", "Calendar" };
+            global_var.selected_folders = new List<string> { "Inbox", "Calendar" };
 
             ui.run(() => new frm_backupstatus());
 
@@ -146,7 +146,7 @@ namespace Office365_Backup_and_Restore.Tests
         {
             setup.single(user, "Admin#2026");
             global_var.mbox_chk = true;
-            global_var.arr = new List<string> { "Inbox", "Projects" };
+            global_var.selected_folders = new List<string> { "Inbox", "Projects" };
             global_var.progress_pst = 2;
 
             ui.run(() => new frm_backupstatus());
@@ -163,7 +163,7 @@ namespace Office365_Backup_and_Restore.Tests
         {
             setup.single(user, "Admin#2026");
             global_var.mbox_chk = true;
-            global_var.arr = new List<string> { "Inbox", "Projects" };
+            global_var.selected_folders = new List<string> { "Inbox", "Projects" };
             global_var.progress_pst = 2;
             global_var.chkdate = true;
             global_var.frmdt = new DateTime(2024, 1, 1);
@@ -181,7 +181,7 @@ namespace Office365_Backup_and_Restore.Tests
             setup.single(user, "Admin#2026");
             Directory.CreateDirectory(Path.Combine(output("MBOX"), user, "Inbox.pst"));
             global_var.mbox_chk = true;
-            global_var.arr = new List<string> { "Inbox", "Sent Items" };
+            global_var.selected_folders = new List<string> { "Inbox", "Sent Items" };
             global_var.progress_pst = 2;
 
             List<string> boxes = ui.run(() => new frm_backupstatus());
@@ -199,7 +199,7 @@ namespace Office365_Backup_and_Restore.Tests
             Directory.CreateDirectory(inbox);
             File.WriteAllText(Path.Combine(inbox, "Draft.pdf"), "%PDF-1.4\n1 0 obj\n<<");
             global_var.pdf_chk = true;
-            global_var.arr = new List<string> { "Inbox" };
+            global_var.selected_folders = new List<string> { "Inbox" };
 
             List<string> boxes = ui.run(() => new frm_backupstatus());
 
@@ -213,7 +213,7 @@ namespace Office365_Backup_and_Restore.Tests
         {
             setup.single(user, "Admin#2026");
             global_var.pdf_chk = true;
-            global_var.arr = new List<string> { "Inbox", "Projects" };
+            global_var.selected_folders = new List<string> { "Inbox", "Projects" };
 
             ui.run(() => new frm_backupstatus());
 
@@ -236,7 +236,7 @@ namespace Office365_Backup_and_Restore.Tests
             global_var.pdf_chk = true;
             global_var.email_att = "EMBED_ATT";
             global_var.email_optn = "ALL_OPTION";
-            global_var.arr = new List<string> { "Inbox", "Projects" };
+            global_var.selected_folders = new List<string> { "Inbox", "Projects" };
 
             ui.run(() => new frm_backupstatus());
 
@@ -252,7 +252,7 @@ namespace Office365_Backup_and_Restore.Tests
             setup.single(user, "Admin#2026");
             global_var.msg_chk = true;
             global_var.eml_chk = true;
-            global_var.arr = new List<string> { "Inbox", "Sent Items" };
+            global_var.selected_folders = new List<string> { "Inbox", "Sent Items" };
 
             ui.run(() => new frm_backupstatus());
 
@@ -269,7 +269,7 @@ namespace Office365_Backup_and_Restore.Tests
             global_var.email_att = "EMBED_ATT";
             global_var.email_optn = "ALL_OPTION";
             global_var.cmb_chk = pattern;
-            global_var.arr = new List<string> { "Inbox" };
+            global_var.selected_folders = new List<string> { "Inbox" };
 
             ui.run(() => new frm_backupstatus());
 

@@ -71,7 +71,7 @@ namespace Office365_Backup_and_Restore.Tests
 
             ui.run(options, backup(options));
 
-            Assert.Equal(new[] { "Inbox", "Projects", "Sent Items" }, global_var.arr);
+            Assert.Equal(new[] { "Inbox", "Projects", "Sent Items" }, global_var.selected_folders);
             Assert.Equal(new[] { user + "\\Inbox", user + "\\Inbox\\Projects", user + "\\Sent Items" }, global_var.pst_path);
             Assert.Equal(3, global_var.progress_pst);
             Assert.Equal(5, read.files(Path.Combine(setup.out_dir, "backup", "EML", user)).Count);
@@ -85,12 +85,12 @@ namespace Office365_Backup_and_Restore.Tests
             ui.click(options, "btn_csv", true);
             ui.open_file(Path.Combine(setup.mailboxes(), "users.csv"));
             // Open closes the dialog before btn_csv's handler reads the file: wait for its list.
-            setup.wait_for(() => global_var.lstbx1.Count > 0);
+            setup.wait_for(() => global_var.user_ids.Count > 0);
             ui.invoke(() => ((CheckBox)options.Controls.Find("chk_eml", true)[0]).Checked = true);
 
             ui.run(options, backup(options));
 
-            Assert.Equal(new[] { "alice@contoso.test", "bob@contoso.test" }, global_var.lstbx1);
+            Assert.Equal(new[] { "alice@contoso.test", "bob@contoso.test" }, global_var.user_ids);
             Assert.Equal(3, read.files(Path.Combine(setup.out_dir, "backup", "EML", "alice@contoso.test")).Count);
             Assert.Equal(4, read.files(Path.Combine(setup.out_dir, "backup", "EML", "bob@contoso.test")).Count);
         }

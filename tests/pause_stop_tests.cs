@@ -23,8 +23,8 @@ namespace Office365_Backup_and_Restore.Tests
             setup.single("admin@contoso.test", "Admin#2026");
             setup.generated_mailbox(200, 16);
             setup.sign_in();
-            global_var.lstbx1 = new List<string> { "admin@contoso.test" };
-            global_var.arr = new List<string> { "Inbox" };
+            global_var.user_ids = new List<string> { "admin@contoso.test" };
+            global_var.selected_folders = new List<string> { "Inbox" };
             global_var.msg_chk = true;
         }
 

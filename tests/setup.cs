@@ -84,7 +84,7 @@ namespace Office365_Backup_and_Restore.Tests
         {
             single("admin@contoso.test", "Admin#2026");
             sign_in();
-            global_var.lstbx1 = new List<string> { "alice@contoso.test", "bob@contoso.test" };
+            global_var.user_ids = new List<string> { "alice@contoso.test", "bob@contoso.test" };
         }
 
         /// <summary>Signs global_var.client in as the options window does.</summary>
@@ -104,16 +104,16 @@ namespace Office365_Backup_and_Restore.Tests
             global_var.output = out_dir + "/";
             global_var.output_name = "backup";
             global_var.pst_chk = global_var.msg_chk = global_var.eml_chk = global_var.emlx_chk = global_var.mbox_chk = global_var.pdf_chk = global_var.chk_ml = false;
-            global_var.chkdate = global_var.split = global_var.email_att1 = global_var.email_optn1 = false;
+            global_var.chkdate = global_var.split = global_var.email_att_embed = global_var.email_optn_all = false;
             global_var.cmb_chk = "Subject";
             global_var.split_size = "1 GB";
             global_var.email_att = "SAVE_ATT_FOLDER";
             global_var.email_optn = "NO_OPTION";
             global_var.frmdt = new DateTime(2000, 1, 1);
             global_var.todt = new DateTime(2100, 1, 1);
-            global_var.arr = new List<string>();
+            global_var.selected_folders = new List<string>();
             global_var.pst_path = new List<string>();
-            global_var.lstbx1 = new List<string>();
+            global_var.user_ids = new List<string>();
             global_var.progress_pst = 0;
             global_var.client = null;
         }
