@@ -330,9 +330,8 @@ namespace Office365_Backup_and_Restore
 
                     if (global_var.split == true)
                     {
-                        long spt;
-                        FileInfo f1 = new FileInfo(global_var.save_path + user_id + ".pst");
-                        long pstfl = f1.Length;
+                        long part_size;
+                        long pst_size = new FileInfo(global_var.save_path + user_id + ".pst").Length;
 
                         // split_size holds text such as "500 MB" or "2 GB". Replace leaves a
                         // trailing space, which Convert.ToInt32 accepts. The int is widened to
@@ -341,35 +340,35 @@ namespace Office365_Backup_and_Restore
                         // 2,147,483,648 bytes.
                         if (global_var.split_size.Contains("MB"))
                         {
-                            spt = (long)Convert.ToInt32(global_var.split_size.Replace(" MB", " ")) * 1048576;
+                            part_size = (long)Convert.ToInt32(global_var.split_size.Replace(" MB", " ")) * 1048576;
                         }
                         else if (global_var.split_size.Contains("GB"))
                         {
-                            spt = (long)Convert.ToInt32(global_var.split_size.Replace(" GB", " ")) * 1073741824;
+                            part_size = (long)Convert.ToInt32(global_var.split_size.Replace(" GB", " ")) * 1073741824;
                         }
                         else
                         {
-                            // Any other unit text leaves spt at 0. A file length is never
+                            // Any other unit text leaves part_size at 0. A file length is never
                             // negative, so the size test below then always passes.
-                            spt = 0;
+                            part_size = 0;
                         }
                         // Splitting happens only when the PST is at least one part in size; a
                         // smaller file stays whole.
-                        if (pstfl >= spt)
+                        if (pst_size >= part_size)
                         {
 
-                            string filePath = @global_var.save_path + user_id + ".pst";
+                            string filePath = global_var.save_path + user_id + ".pst";
 
                             using (PersonalStorage pst = PersonalStorage.FromFile(filePath))
                             {
                                 // Specify pst size either equal to or greater than MinSplittingFileSizeInKB and 
                                 // constituent pst files will be overwritten at outFolderPath
-                                pst.SplitInto(spt, @global_var.save_path);
+                                pst.SplitInto(part_size, global_var.save_path);
                             }
 
                             // The unsplit file is deleted only after the using block has closed
                             // it; deleting it while open would throw.
-                            System.IO.File.Delete(@global_var.save_path + user_id + ".pst");
+                            System.IO.File.Delete(global_var.save_path + user_id + ".pst");
                         }
                     }
                     MessageBox.Show("Backup process is compeleted", "Office 365 Backup & Restore", MessageBoxButtons.OK, MessageBoxIcon.Information);

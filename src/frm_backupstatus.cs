@@ -111,10 +111,10 @@ namespace Office365_Backup_and_Restore
                 Aspose.Email.Storage.Pst.FolderInfo inboxfolder = null;
                 System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PST\\");
                 string folder_nm = global_var.output + global_var.output_name + "\\PST\\";
-                global_var.save_path = folder_nm; ;
+                global_var.save_path = folder_nm;
                 // The PST is named after the user name and created in the Unicode format, not the
                 // older ANSI layout with its 2 GB size limit.
-                PersonalStorage personalStorage = PersonalStorage.Create(folder_nm + "" + global_var.user_name + ".pst", FileFormatVersion.Unicode);
+                PersonalStorage personalStorage = PersonalStorage.Create(folder_nm + global_var.user_name + ".pst", FileFormatVersion.Unicode);
                 // Each pst_path entry is a backslash path that starts with the user name, for
                 // example "user\Inbox" or "user\Inbox\Projects".
                 foreach (string str in global_var.pst_path)
@@ -240,30 +240,29 @@ namespace Office365_Backup_and_Restore
                 personalStorage.Dispose();
                 if (global_var.split == true)
                 {
-                    long nb = 0;
-                    FileInfo f = new FileInfo(folder_nm + "" + global_var.user_name + ".pst");
-                    long dd = f.Length;
+                    long part_size = 0;
+                    long pst_size = new FileInfo(folder_nm + global_var.user_name + ".pst").Length;
                     // split_size is text such as "500 MB" or "2 GB". Replacing the unit with a
                     // space leaves "500 ", and Convert.ToInt32 accepts it because leading and
                     // trailing whitespace is allowed. The long literals force 64-bit math: "500
                     // MB" gives 500 x 1048576 = 524288000 bytes, and "2 GB" gives 2 x 1073741824 =
                     // 2147483648 bytes, which is too large for an int.
                     if (global_var.split_size.Contains("MB"))
-                        nb = Convert.ToInt32(global_var.split_size.Replace(" MB", " ")) * 1048576L;
+                        part_size = Convert.ToInt32(global_var.split_size.Replace(" MB", " ")) * 1048576L;
                     else if (global_var.split_size.Contains("GB"))
-                        nb = Convert.ToInt32(global_var.split_size.Replace(" GB", " ")) * 1073741824L;
+                        part_size = Convert.ToInt32(global_var.split_size.Replace(" GB", " ")) * 1073741824L;
                     // The file is split only when it is at least as large as the limit. With a
                     // "500 MB" setting, a 300 MB file stays whole and a 500 MB file is split.
-                    if (!(dd < nb))
+                    if (!(pst_size < part_size))
                     {
-                        string path = folder_nm + "" + global_var.user_name + ".pst";
+                        string path = folder_nm + global_var.user_name + ".pst";
                         using (PersonalStorage ps = PersonalStorage.FromFile(path))
                         {
                             // SplitInto writes the parts into folder_nm, beside the whole file.
                             // Only the parts remain once the whole file is deleted below.
-                            ps.SplitInto(nb, folder_nm);
+                            ps.SplitInto(part_size, folder_nm);
                         }
-                        System.IO.File.Delete(folder_nm + "" + global_var.user_name + ".pst"); ;
+                        System.IO.File.Delete(folder_nm + global_var.user_name + ".pst");
                     }
                 }
                 MessageBox.Show("Backup process is compeleted", "Office 365 Backup & Restore", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
