@@ -221,8 +221,8 @@ namespace Office365_Backup_and_Restore
                     // current working directory, not the output folder. CreateDirectory does
                     // nothing if the directory already exists.
                     System.IO.Directory.CreateDirectory(folderName);
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                    System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PST\\");
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PST\\");
                     // The helper methods read global_var.save_path, so it has to be set before any
                     // of them runs. Each format block overwrites it with its own subfolder.
                     global_var.save_path = global_var.output + global_var.output_name + "\\PST\\";
@@ -383,15 +383,14 @@ namespace Office365_Backup_and_Restore
                 if (global_var.msg_chk == true)
                 {
                     lbl_selectoptn.Text = "MSG";
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                    System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MSG");
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MSG");
                     global_var.save_path = global_var.output + global_var.output_name + "\\MSG\\";
 
                     string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
                     ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);//Subfolders in "Root Mailbox" folder
 
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
@@ -437,8 +436,8 @@ namespace Office365_Backup_and_Restore
                 {
                     lbl_selectoptn.Text = "EML";
 
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                    System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EML");
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EML");
                     global_var.save_path = global_var.output + global_var.output_name + "\\EML\\";
 
                     string folderName = user_id;
@@ -447,7 +446,6 @@ namespace Office365_Backup_and_Restore
                     
 
                     ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     int j = 1;
@@ -489,15 +487,14 @@ namespace Office365_Backup_and_Restore
                 {
                     lbl_selectoptn.Text = "EMLX";
 
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                    System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EMLX");
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EMLX");
                     global_var.save_path = global_var.output + global_var.output_name + "\\EMLX\\";
 
                     string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
                     ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     prgrsbr_overall.Maximum = folderInfoCollection.Count;
@@ -519,7 +516,7 @@ namespace Office365_Backup_and_Restore
                         lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
                         lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
                         prgrsbr_overall.Value = j;
-                        emlxListMessagesInFolder1(global_var.client, folderInfo, folderName, user_id);
+                        emlxListMessagesInFolder(global_var.client, folderInfo, folderName, user_id);
                         
 
                         j++;
@@ -539,14 +536,13 @@ namespace Office365_Backup_and_Restore
                     // PST is then deleted. Folder display names are used as file names unchanged.
                     lbl_selectoptn.Text = "MBOX";
 
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                    System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX");
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX");
 
                     string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX\\" + folderName);
                     String savePath = global_var.output + global_var.output_name + "\\MBOX\\" + folderName + "\\";
 
-                    System.Net.NetworkCredential cred = new System.Net.NetworkCredential(global_var.user_name, global_var.user_pass, "");
                     ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
@@ -708,8 +704,8 @@ namespace Office365_Backup_and_Restore
                 {
                     lbl_selectoptn.Text = "PDF";
 
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                    System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PDF");
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                    System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PDF");
                     global_var.save_path = global_var.output + global_var.output_name + "\\PDF\\";
                   
 
@@ -717,7 +713,6 @@ namespace Office365_Backup_and_Restore
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
                     ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    String RootFolder = global_var.client.GetMailboxInfo().RootUri;
                     ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     prgrsbr_overall.Maximum = folderInfoCollection.Count;
@@ -1101,7 +1096,7 @@ namespace Office365_Backup_and_Restore
         /// EMLX export with the same layout and naming as ListMessagesInFolder. Errors in the
         /// subfolder pass are shown in a message box instead of being dropped.
         /// </summary>
-        private void emlxListMessagesInFolder1(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
+        private void emlxListMessagesInFolder(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
         {
             int i = 0;
             StringBuilder subject_val1 = new StringBuilder();
@@ -1374,7 +1369,7 @@ namespace Office365_Backup_and_Restore
                         {
                             break;
                         }
-                        emlxListMessagesInFolder1(client, subfolder, destnFolder, user_id);
+                        emlxListMessagesInFolder(client, subfolder, destnFolder, user_id);
                     }
                 }
             }

@@ -100,7 +100,6 @@ namespace Office365_Backup_and_Restore
                 // Every format path connects to the same EWS endpoint. Folders are listed from the
                 // mailbox root's URI, which returns only the top level.
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", credentials);
-                ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);               
                 // The loop below skips entries without a backslash, so the count shown is one less
@@ -273,15 +272,14 @@ namespace Office365_Backup_and_Restore
                 lbl_selectoptn.Text = "MSG";                
                 // MSG output goes to output + output_name\MSG\<user>\, and each mailbox folder
                 // becomes a subfolder under it.
-                System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name );
-                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MSG");
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name );
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MSG");
                 global_var.save_path = global_var.output + global_var.output_name + "\\MSG\\";
                 string user_id = global_var.user_name;
                 System.IO.Directory.CreateDirectory(global_var.save_path + user_id);
                 // This overload takes the user name, password and empty domain separately, whereas
                 // the PST and MBOX paths build a NetworkCredential.
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, domain);
-                ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 prgrsbr_overall.Minimum = 0;
                 prgs = 0;
                 prgrsbr_overall.Maximum = global_var.selected_folders.Count();
@@ -329,13 +327,12 @@ namespace Office365_Backup_and_Restore
             if (global_var.emlx_chk == true)
             {
                 lbl_selectoptn.Text = "EMLX";               
-                System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name );
-                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EMLX");
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name );
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EMLX");
                 global_var.save_path = global_var.output + global_var.output_name + "\\EMLX\\";
                 string user_id = global_var.user_name;
                 System.IO.Directory.CreateDirectory(global_var.save_path + user_id);
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, domain);
-                ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);               
                 lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
@@ -368,7 +365,7 @@ namespace Office365_Backup_and_Restore
                                     // updated.
                                     if (global_var.emlx_chk == true && (global_var.chk_ml == true))
                                     {
-                                        emlxListMessagesInFolder1(client, folderInfo, user_id);
+                                        emlxListMessagesInFolder(client, folderInfo, user_id);
                                     }
                                 }
                             }
@@ -382,8 +379,8 @@ namespace Office365_Backup_and_Restore
             if (global_var.eml_chk == true)
             {
                 lbl_selectoptn.Text = "EML";                
-                System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EML");
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\EML");
                 global_var.save_path = global_var.output + global_var.output_name + "\\EML\\";
                 string user_id = global_var.user_name;
                 System.IO.Directory.CreateDirectory(global_var.save_path + user_id);
@@ -391,7 +388,6 @@ namespace Office365_Backup_and_Restore
                 prgrsbr_overall.Minimum = 0;
                 prgs = 0;
                 prgrsbr_overall.Maximum = global_var.selected_folders.Count();
-                ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);
                 lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
@@ -429,14 +425,13 @@ namespace Office365_Backup_and_Restore
             if (global_var.mbox_chk == true)
             {
                 lbl_selectoptn.Text = "MBOX";
-                System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX");                
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX");                
                 System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX\\" + global_var.user_name);
                 string folder_nm = global_var.output + global_var.output_name + "\\MBOX\\" + global_var.user_name + "\\";
                 // OFFICE 365
                 System.Net.NetworkCredential credentials = new System.Net.NetworkCredential(global_var.user_name, global_var.user_pass, "");
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", credentials);
-                ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);
                 lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
@@ -570,13 +565,12 @@ namespace Office365_Backup_and_Restore
             if (global_var.pdf_chk == true)
             {
                 lbl_selectoptn.Text = "PDF";                
-                System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
-                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PDF");                
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name);
+                System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PDF");                
                 global_var.save_path = global_var.output + global_var.output_name + "\\PDF\\";
                 string user_id = global_var.user_name;
                 System.IO.Directory.CreateDirectory(global_var.save_path + user_id);
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", global_var.user_name, global_var.user_pass, domain);
-                ExchangeMailboxInfo rootFolder = client.GetMailboxInfo();
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);                
                 lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
@@ -920,7 +914,7 @@ namespace Office365_Backup_and_Restore
         /// Same flow and naming rules as ListMessagesInFolder, but the files are written with the
         /// .emlx extension.
         /// </summary>
-        void emlxListMessagesInFolder1(Aspose.Email.Clients.Exchange.WebService.IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder)
+        void emlxListMessagesInFolder(Aspose.Email.Clients.Exchange.WebService.IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder)
         {
             int count = 0;
 
@@ -1126,7 +1120,7 @@ namespace Office365_Backup_and_Restore
                     {
                         if (stop == true)
                             break;
-                        emlxListMessagesInFolder1(client, subFolder, folder);
+                        emlxListMessagesInFolder(client, subFolder, folder);
                     }
                 }
             }
@@ -1383,7 +1377,7 @@ namespace Office365_Backup_and_Restore
             string root_fdr = global_var.save_path + rootFolder;
             string htmlfolder;
             htmlfolder = folder1;
-            System.IO.DirectoryInfo di1 = System.IO.Directory.CreateDirectory(System.IO.Path.GetTempPath() + "Office365HTML\\");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetTempPath() + "Office365HTML\\");
             string htmlsavepath = System.IO.Path.GetTempPath() + "Office365HTML\\" + folder + "\\";
             // There is one Attachments folder per user, shared by every mail folder. Files with
             // the same name from different messages are written to the same path.
