@@ -406,15 +406,15 @@ namespace Office365_Backup_and_Restore
                         }
                         // These are exact, case-sensitive names: a folder called "Calendar" is
                         // skipped, but "Calendar (1)" is exported.
-                        if (folderInfo.DisplayName.ToString() == "Calendar")
+                        if (folderInfo.DisplayName == "Calendar")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Contacts")
+                        if (folderInfo.DisplayName == "Contacts")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Files")
+                        if (folderInfo.DisplayName == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = user_id + "\\" + folderInfo.DisplayName.ToString();
-                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
-                        lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "\\" + folderInfo.DisplayName;
+                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
+                        lbl_foldernm.Text = folderInfo.DisplayName;
                             prgrsbr_overall.Minimum = 0;
                             prgrsbr_overall.Maximum = folderInfoCollection.Count;
                         prgrsbr_overall.Value = j;
@@ -456,14 +456,14 @@ namespace Office365_Backup_and_Restore
                             break;
                         }
 
-                        if (folderInfo.DisplayName.ToString() == "Calendar")
+                        if (folderInfo.DisplayName == "Calendar")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Contacts")
+                        if (folderInfo.DisplayName == "Contacts")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Files")
+                        if (folderInfo.DisplayName == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
-                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName;
+                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
 
 
                         prgrsbr_overall.Minimum = 0;
@@ -507,14 +507,14 @@ namespace Office365_Backup_and_Restore
                             break;
                         }
 
-                        if (folderInfo.DisplayName.ToString() == "Calendar")
+                        if (folderInfo.DisplayName == "Calendar")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Contacts")
+                        if (folderInfo.DisplayName == "Contacts")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Files")
+                        if (folderInfo.DisplayName == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
-                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName;
+                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
                         prgrsbr_overall.Value = j;
                         emlxListMessagesInFolder(global_var.client, folderInfo, folderName, user_id);
                         
@@ -565,16 +565,16 @@ namespace Office365_Backup_and_Restore
                             {
                                 break;
                             }
-                            if (folderInfo.DisplayName.ToString() == "Calendar")
+                            if (folderInfo.DisplayName == "Calendar")
                             { j++; continue; }
-                            if (folderInfo.DisplayName.ToString() == "Contacts")
+                            if (folderInfo.DisplayName == "Contacts")
                             { j++; continue; }
-                            if (folderInfo.DisplayName.ToString() == "Files")
+                            if (folderInfo.DisplayName == "Files")
                             { j++; continue; }
 
-                            lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
-                            lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName.ToString();
-                            lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                            lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName;
+                            lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName;
+                            lbl_foldernm.Text = folderInfo.DisplayName;
                             prgrsbr_overall.Minimum = 0;
                             prgrsbr_overall.Maximum = folderInfoCollection.Count;
                             prgrsbr_overall.Value = j;
@@ -641,16 +641,16 @@ namespace Office365_Backup_and_Restore
                             {
                                 break;
                             }
-                            if (folderInfo.DisplayName.ToString() == "Calendar")
+                            if (folderInfo.DisplayName == "Calendar")
                             { j++; continue; }
-                            if (folderInfo.DisplayName.ToString() == "Contacts")
+                            if (folderInfo.DisplayName == "Contacts")
                             { j++; continue; }
-                            if (folderInfo.DisplayName.ToString() == "Files")
+                            if (folderInfo.DisplayName == "Files")
                             { j++; continue; }
 
-                            lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
-                            lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName.ToString();
-                            lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                            lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName;
+                            lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName;
+                            lbl_foldernm.Text = folderInfo.DisplayName;
                             prgrsbr_overall.Minimum = 0;
                             prgrsbr_overall.Maximum = folderInfoCollection.Count;
                             prgrsbr_overall.Value = j;
@@ -723,15 +723,15 @@ namespace Office365_Backup_and_Restore
                         {
                             break;
                         }
-                        if (folderInfo.DisplayName.ToString() == "Calendar")
+                        if (folderInfo.DisplayName == "Calendar")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Contacts")
+                        if (folderInfo.DisplayName == "Contacts")
                         { j++; continue; }
-                        if (folderInfo.DisplayName.ToString() == "Files")
+                        if (folderInfo.DisplayName == "Files")
                         { j++; continue; }
-                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName.ToString();
-                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
-                        lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                        lbl_srcpath.Text = user_id + "/" + folderInfo.DisplayName;
+                        lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
+                        lbl_foldernm.Text = folderInfo.DisplayName;
                         prgrsbr_overall.Minimum = 0;
                         prgrsbr_overall.Maximum = folderInfoCollection.Count;
 
@@ -802,8 +802,8 @@ namespace Office365_Backup_and_Restore
             int j = 1;
             i = 0;
             lbl_srcpath.Text = destnFolder;
-            lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
-            lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+            lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
+            lbl_foldernm.Text = folderInfo.DisplayName;
             global_var.count_val = 0;
             prgrsbr_backup.Minimum = 0;
             prgrsbr_backup.Maximum =  msg_col.Count();
@@ -1126,7 +1126,7 @@ namespace Office365_Backup_and_Restore
             i = 0;
             lbl_srcpath.Text = destnFolder;
             lbl_destnspath.Text = exportPath;
-            lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+            lbl_foldernm.Text = folderInfo.DisplayName;
             global_var.count_val = 0;
             prgrsbr_backup.Minimum = 0;
             prgrsbr_backup.Maximum = msg_col.Count();
@@ -1451,7 +1451,7 @@ namespace Office365_Backup_and_Restore
             i = 0;
             lbl_srcpath.Text = destnFolder;
             lbl_destnspath.Text = exportPath;
-            lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+            lbl_foldernm.Text = folderInfo.DisplayName;
             global_var.count_val = 0;
             prgrsbr_backup.Minimum = 0;
             prgrsbr_backup.Maximum = msg_col.Count();
@@ -2463,7 +2463,7 @@ namespace Office365_Backup_and_Restore
             i = 0;
             lbl_srcpath.Text = destnFolder;
             lbl_destnspath.Text = exportPath;
-            lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+            lbl_foldernm.Text = folderInfo.DisplayName;
             global_var.count_val = 0;
             prgrsbr_backup.Minimum = 0;
             prgrsbr_backup.Maximum = msg_col.Count();

@@ -301,18 +301,18 @@ namespace Office365_Backup_and_Restore
                                 break;
                             // Files, Contacts and Calendar are skipped by exact name, so none of
                             // their items are written.
-                            if (folderInfo.DisplayName.ToString() == "Files")
+                            if (folderInfo.DisplayName == "Files")
                             {
                             }
                             else
                             {
-                                if (folderInfo.DisplayName.ToString() == "Contacts") { }
-                                else if (folderInfo.DisplayName.ToString() == "Calendar") { }
+                                if (folderInfo.DisplayName == "Contacts") { }
+                                else if (folderInfo.DisplayName == "Calendar") { }
                                 else
                                 {
-                                    lbl_srcpath.Text = global_var.user_name + "\\" + folderInfo.DisplayName.ToString();
-                                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
-                                    lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                                    lbl_srcpath.Text = global_var.user_name + "\\" + folderInfo.DisplayName;
+                                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
+                                    lbl_foldernm.Text = folderInfo.DisplayName;
                                     global_var.count_val = 0;
                                     ListMessagesInFolder(client, folderInfo, user_id);
                                 }
@@ -347,18 +347,18 @@ namespace Office365_Backup_and_Restore
                         {
                             if (stop == true)
                                 break;
-                            if (folderInfo.DisplayName.ToString() == "Files")
+                            if (folderInfo.DisplayName == "Files")
                             {
                             }
                             else
                             {
-                                if (folderInfo.DisplayName.ToString() == "Contacts") { }
-                                else if (folderInfo.DisplayName.ToString() == "Calendar") { }
+                                if (folderInfo.DisplayName == "Contacts") { }
+                                else if (folderInfo.DisplayName == "Calendar") { }
                                 else
                                 {
-                                    lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName.ToString();
-                                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
-                                    lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                                    lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName;
+                                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
+                                    lbl_foldernm.Text = folderInfo.DisplayName;
                                     global_var.count_val = 0;                                   
                                     // EMLX items are written only when chk_ml is also set.
                                     // Otherwise the folder is passed over after its labels are
@@ -399,17 +399,17 @@ namespace Office365_Backup_and_Restore
                         {
                             if (stop == true)
                                 break;
-                            if (folderInfo.DisplayName.ToString() == "Files")
+                            if (folderInfo.DisplayName == "Files")
                             {
                             }
                             else
                             {
-                                if (folderInfo.DisplayName.ToString() == "Contacts") { }
-                                else if (folderInfo.DisplayName.ToString() == "Calendar") { }
+                                if (folderInfo.DisplayName == "Contacts") { }
+                                else if (folderInfo.DisplayName == "Calendar") { }
                                 else
                                 {                                   
-                                    lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName.ToString();
-                                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
+                                    lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName;
+                                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
                                     // This branch leaves lbl_foldernm and count_val to
                                     // emlListMessagesInFolder, which sets them when the folder's
                                     // name is in selected_folders.
@@ -461,14 +461,14 @@ namespace Office365_Backup_and_Restore
                                     prgs++;
                                     if (stop == true)
                                         break;
-                                    if (folderInfo.DisplayName.ToString() == "Files")
+                                    if (folderInfo.DisplayName == "Files")
                                     {
                                     }
-                                    else if (folderInfo.DisplayName.ToString() != "Contacts" && folderInfo.DisplayName.ToString() != "Calendar")
+                                    else if (folderInfo.DisplayName != "Contacts" && folderInfo.DisplayName != "Calendar")
                                     {
-                                        lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName.ToString();
-                                        lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName.ToString();
-                                        lbl_foldernm.Text = folderInfo.DisplayName.ToString();                                        
+                                        lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName;
+                                        lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName;
+                                        lbl_foldernm.Text = folderInfo.DisplayName;                                        
                                         // Each selected folder goes through a temporary PST. fc
                                         // gathers the folder and every selected descendant, and
                                         // their messages within the date range are written to
@@ -527,14 +527,14 @@ namespace Office365_Backup_and_Restore
                                     prgs++;
                                     if (stop == true)
                                         break;
-                                    if (folderInfo.DisplayName.ToString() == "Files")
+                                    if (folderInfo.DisplayName == "Files")
                                     {
                                     }
-                                    else if (folderInfo.DisplayName.ToString() != "Contacts" && folderInfo.DisplayName.ToString() != "Calendar")
+                                    else if (folderInfo.DisplayName != "Contacts" && folderInfo.DisplayName != "Calendar")
                                     {
-                                        lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName.ToString();
-                                        lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName.ToString();
-                                        lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                                        lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName;
+                                        lbl_destnspath.Text = global_var.output + global_var.output_name + "\\MBOX\\" + folderInfo.DisplayName;
+                                        lbl_foldernm.Text = folderInfo.DisplayName;
                                         fc = new ExchangeFolderInfoCollection();
                                         global_var.count_val = 0;
                                         ListSubFolders(client, folderInfo);
@@ -585,16 +585,16 @@ namespace Office365_Backup_and_Restore
                         {
                             if (stop == true)
                                 break;
-                            if (folderInfo.DisplayName.ToString() == "Files")
+                            if (folderInfo.DisplayName == "Files")
                             {
                             }
                             else
                             {
-                                if (folderInfo.DisplayName.ToString() == "Calendar") { continue; }
-                                if (folderInfo.DisplayName.ToString() == "Contacts") { continue; }
-                                lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName.ToString();
-                                lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
-                                lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                                if (folderInfo.DisplayName == "Calendar") { continue; }
+                                if (folderInfo.DisplayName == "Contacts") { continue; }
+                                lbl_srcpath.Text = global_var.user_name + "/" + folderInfo.DisplayName;
+                                lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
+                                lbl_foldernm.Text = folderInfo.DisplayName;
                                 global_var.count_val = 0;
                                 emlListMessagesInFolder_html(client, folderInfo, user_id);
                             }
@@ -698,8 +698,8 @@ namespace Office365_Backup_and_Restore
                     int count1 = 1;
                     count = 0;
                     lbl_srcpath.Text = folder;
-                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName.ToString();
-                    lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                    lbl_destnspath.Text = global_var.save_path + folderInfo.DisplayName;
+                    lbl_foldernm.Text = folderInfo.DisplayName;
                     global_var.count_val = 0;
                     prgrsbr_backup.Minimum = 0;
                     prgrsbr_backup.Maximum = messageInfos.Count();
@@ -943,7 +943,7 @@ namespace Office365_Backup_and_Restore
                     count = 0;
                     lbl_srcpath.Text = folder;
                     lbl_destnspath.Text = folder1;
-                    lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                    lbl_foldernm.Text = folderInfo.DisplayName;
                     global_var.count_val = 0;
                     prgrsbr_backup.Minimum = 0;
                     prgrsbr_backup.Maximum = messageInfos.Count;
@@ -1164,7 +1164,7 @@ namespace Office365_Backup_and_Restore
                     count = 0;
                     lbl_srcpath.Text = folder;
                     lbl_destnspath.Text = folder1;
-                    lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                    lbl_foldernm.Text = folderInfo.DisplayName;
                     global_var.count_val = 0;
                     prgrsbr_backup.Minimum = 0;
                     lbl_itmcnt.Text = "0";
@@ -1427,7 +1427,7 @@ namespace Office365_Backup_and_Restore
                     count = 0;
                     lbl_srcpath.Text = folder;
                     lbl_destnspath.Text = folder1;
-                    lbl_foldernm.Text = folderInfo.DisplayName.ToString();
+                    lbl_foldernm.Text = folderInfo.DisplayName;
                     global_var.count_val = 0;
                     prgrsbr_backup.Minimum = 0;
                     lbl_itmcnt.Text = "0";
