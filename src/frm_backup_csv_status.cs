@@ -89,23 +89,23 @@ namespace Office365_Backup_and_Restore
         }
 
         /// <summary>
-        /// Recursively copies the mail below folderInfo into the PST folder inboxfolder, one PST
+        /// Recursively copies the mail below folderInfo into the PST folder pst_folder, one PST
         /// folder per mailbox folder, with the same display name. It recurses only where the server
         /// reports child folders. The message counter and the item bar restart for every subfolder.
         /// </summary>
-        private void pst_convert(FolderInfo inboxfolder, ExchangeFolderInfo folderInfo, PersonalStorage personalStorage, IEWSClient client)
+        private void pst_convert(FolderInfo pst_folder, ExchangeFolderInfo folderInfo, PersonalStorage personalStorage, IEWSClient client)
         {
 
 
             FolderInfo fld1;
-            ExchangeFolderInfoCollection subfolder1 = client.ListSubFolders(folderInfo.Uri);
-            // inboxfolder is overwritten with the current child on every pass, so temp_folder
+            ExchangeFolderInfoCollection subfolders = client.ListSubFolders(folderInfo.Uri);
+            // pst_folder is overwritten with the current child on every pass, so parent_folder
             // keeps the parent that each subfolder is looked up in and added to.
-            FolderInfo temp_folder = inboxfolder;
+            FolderInfo parent_folder = pst_folder;
 
-            foreach (var subfolder in subfolder1)
+            foreach (var subfolder in subfolders)
             {
-                int s1 = 0;
+                int count = 0;
 
                 if (stop)
                 {
@@ -114,20 +114,20 @@ namespace Office365_Backup_and_Restore
 
                 // GetSubFolder returns null when the parent has no folder of that name; a new one
                 // is then added.
-                fld1 = temp_folder.GetSubFolder(subfolder.DisplayName);
+                fld1 = parent_folder.GetSubFolder(subfolder.DisplayName);
 
                 if (fld1==null)
                 {
-                    inboxfolder = temp_folder.AddSubFolder(subfolder.DisplayName);
+                    pst_folder = parent_folder.AddSubFolder(subfolder.DisplayName);
                 }
                 else
                 {
-                    inboxfolder = temp_folder.GetSubFolder(subfolder.DisplayName);
+                    pst_folder = parent_folder.GetSubFolder(subfolder.DisplayName);
                 }
                 
                 
-                    lbl_srcpath.Text = global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
-                    lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
+                    lbl_srcpath.Text = global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
+                    lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
                     System.Windows.Forms.Application.DoEvents();
 
                     ExchangeMessageInfoCollection messages = null;
@@ -172,22 +172,22 @@ namespace Office365_Backup_and_Restore
                     try
                     {
                         // A message that fails to convert or add is skipped silently but still
-                        // counted in s1 and the item bar.
-                        inboxfolder.AddMessage(MapiMessage.FromMailMessage(messageInfo));
+                        // counted in the item count and bar.
+                        pst_folder.AddMessage(MapiMessage.FromMailMessage(messageInfo));
                     }
                     catch
                     { }
 
-                    s1++;
-                    lbl_itmcnt.Text = Convert.ToString(s1);
-                    prgrsbr_backup.Value = s1;
+                    count++;
+                    lbl_itmcnt.Text = Convert.ToString(count);
+                    prgrsbr_backup.Value = count;
 
                     }
 
                     // The new PST folder is passed as the parent for the next level.
                     if (subfolder.ChildFolderCount > 0)
                     {
-                        pst_convert(inboxfolder, subfolder, personalStorage, client);
+                        pst_convert(pst_folder, subfolder, personalStorage, client);
                     }
 
                     System.Windows.Forms.Application.DoEvents();
@@ -230,12 +230,12 @@ namespace Office365_Backup_and_Restore
                     // Create an Outlook PersonalStorage
                     PersonalStorage personalStorage = PersonalStorage.Create(global_var.save_path + user_id + ".pst", FileFormatVersion.Unicode);
 
-                    ExchangeMailboxInfo mailboxInfo1 = null;
-                    FolderInfo inboxFolder = null;
+                    ExchangeMailboxInfo mailboxInfo = null;
+                    FolderInfo pst_folder = null;
 
-                    mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
+                    mailboxInfo = global_var.client.GetMailboxInfo(user_id);
 
-                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);//Subfolders in "Root Mailbox" folder
+                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo.RootUri);//Subfolders in "Root Mailbox" folder
 
 
                     prgrsbr_overall.Minimum = 0;
@@ -262,14 +262,14 @@ namespace Office365_Backup_and_Restore
                                     // An existing PST folder of the same name is reused, so two
                                     // mailbox folders with equal display names are merged into
                                     // one.
-                                    inboxFolder = personalStorage.RootFolder.GetSubFolder(folderInfo.DisplayName);
-                                    if (inboxFolder == null)
+                                    pst_folder = personalStorage.RootFolder.GetSubFolder(folderInfo.DisplayName);
+                                    if (pst_folder == null)
                                     {
                                         lbl_foldernm.Text = folderInfo.DisplayName;
-                                        inboxFolder = personalStorage.RootFolder.AddSubFolder(folderInfo.DisplayName);
+                                        pst_folder = personalStorage.RootFolder.AddSubFolder(folderInfo.DisplayName);
                                     }
-                                        lbl_srcpath.Text = global_var.user_name + "\\" + inboxFolder.RetrieveFullPath();
-                                        lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + inboxFolder.RetrieveFullPath();
+                                        lbl_srcpath.Text = global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
+                                        lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
                                         System.Windows.Forms.Application.DoEvents();
 
                                         ExchangeMessageInfoCollection messages = null;
@@ -303,7 +303,7 @@ namespace Office365_Backup_and_Restore
                                         MailMessage messageInfo = global_var.client.FetchMessage(message.UniqueUri);
                                         try
                                         {
-                                            inboxFolder.AddMessage(MapiMessage.FromMailMessage(messageInfo));
+                                            pst_folder.AddMessage(MapiMessage.FromMailMessage(messageInfo));
                                         }
                                         catch
                                         { }
@@ -316,7 +316,7 @@ namespace Office365_Backup_and_Restore
 
                                         if (folderInfo.ChildFolderCount > 0)
                                     {
-                                        pst_convert(inboxFolder, folderInfo, personalStorage, global_var.client);
+                                        pst_convert(pst_folder, folderInfo, personalStorage, global_var.client);
                                     }
                                 }
                             }
@@ -390,8 +390,8 @@ namespace Office365_Backup_and_Restore
                     string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);//Subfolders in "Root Mailbox" folder
+                    ExchangeMailboxInfo mailboxInfo = global_var.client.GetMailboxInfo(user_id);
+                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo.RootUri);//Subfolders in "Root Mailbox" folder
 
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     // j starts at 1 and is shown before it advances. With 5 top-level folders the
@@ -445,8 +445,8 @@ namespace Office365_Backup_and_Restore
 
                     
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
+                    ExchangeMailboxInfo mailboxInfo = global_var.client.GetMailboxInfo(user_id);
+                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     int j = 1;
                     foreach (ExchangeFolderInfo folderInfo in folderInfoCollection)// list of all folders
@@ -494,8 +494,8 @@ namespace Office365_Backup_and_Restore
                     string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
+                    ExchangeMailboxInfo mailboxInfo = global_var.client.GetMailboxInfo(user_id);
+                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     prgrsbr_overall.Maximum = folderInfoCollection.Count;
                     prgrsbr_overall.Minimum = 0;
@@ -543,8 +543,8 @@ namespace Office365_Backup_and_Restore
                     System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\MBOX\\" + folderName);
                     String savePath = global_var.output + global_var.output_name + "\\MBOX\\" + folderName + "\\";
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
+                    ExchangeMailboxInfo mailboxInfo = global_var.client.GetMailboxInfo(user_id);
+                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     prgrsbr_overall.Maximum = folderInfoCollection.Count;
 
@@ -556,7 +556,7 @@ namespace Office365_Backup_and_Restore
                         builder.InternalDate.Since(global_var.frmdt);
 
                         MailQuery query = builder.GetQuery();
-                        ExchangeMessageInfoCollection msg_col = global_var.client.ListMessages(mailboxInfo1.InboxUri, query, false);
+                        ExchangeMessageInfoCollection msg_col = global_var.client.ListMessages(mailboxInfo.InboxUri, query, false);
                         int j = 1;
                         int dup_c = 0;
                         foreach (ExchangeFolderInfo folderInfo in folderInfoCollection)// list of all folders
@@ -712,8 +712,8 @@ namespace Office365_Backup_and_Restore
                     string folderName = user_id;
                     System.IO.Directory.CreateDirectory(global_var.save_path + folderName);
 
-                    ExchangeMailboxInfo mailboxInfo1 = global_var.client.GetMailboxInfo(user_id);
-                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo1.RootUri);
+                    ExchangeMailboxInfo mailboxInfo = global_var.client.GetMailboxInfo(user_id);
+                    ExchangeFolderInfoCollection folderInfoCollection = global_var.client.ListSubFolders(mailboxInfo.RootUri);
                     lbl_foldercnt.Text = folderInfoCollection.Count.ToString();
                     prgrsbr_overall.Maximum = folderInfoCollection.Count;
                     int j = 1;

@@ -107,7 +107,7 @@ namespace Office365_Backup_and_Restore
                 lbl_foldercnt.Text = (global_var.pst_path.Count - 1).ToString();
                 prgrsbr_overall.Minimum = 0;
                 prgrsbr_overall.Maximum = global_var.pst_path.Count;
-                Aspose.Email.Storage.Pst.FolderInfo inboxfolder = null;
+                Aspose.Email.Storage.Pst.FolderInfo pst_folder = null;
                 System.IO.Directory.CreateDirectory(global_var.output + global_var.output_name + "\\PST\\");
                 string folder_nm = global_var.output + global_var.output_name + "\\PST\\";
                 global_var.save_path = folder_nm;
@@ -130,18 +130,18 @@ namespace Office365_Backup_and_Restore
                             // GetSubFolder returns null when the name is missing. The folder is
                             // therefore created once and reused if the same top-level name appears
                             // again.
-                            inboxfolder = personalStorage.RootFolder.GetSubFolder(spl_path[1]);
-                            if (inboxfolder == null)
+                            pst_folder = personalStorage.RootFolder.GetSubFolder(spl_path[1]);
+                            if (pst_folder == null)
                             {
 
                                 lbl_foldernm.Text = spl_path[1];
-                                inboxfolder = personalStorage.RootFolder.AddSubFolder(spl_path[1]);
+                                pst_folder = personalStorage.RootFolder.AddSubFolder(spl_path[1]);
                             }
                         }
                         
-                        // inboxfolder has been set by this entry.
-                        lbl_srcpath.Text = global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
-                        lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
+                        // pst_folder has been set by this entry.
+                        lbl_srcpath.Text = global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
+                        lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
                         Application.DoEvents();
                         foreach (ExchangeFolderInfo folderInfo in folderInfos)
                         {
@@ -208,7 +208,7 @@ namespace Office365_Backup_and_Restore
                                             // Only the MAPI conversion and the add are guarded. A
                                             // message that fails there is left out of the PST but
                                             // still counted below.
-                                            inboxfolder.AddMessage(MapiMessage.FromMailMessage(mailMessage));
+                                            pst_folder.AddMessage(MapiMessage.FromMailMessage(mailMessage));
                                         }
                                         catch { }
                                         count = count + 1;
@@ -221,7 +221,7 @@ namespace Office365_Backup_and_Restore
                                     if (folderInfo.ChildFolderCount > 0)
                                     {
                                         string current_path = global_var.user_name + "\\" + folderInfo.DisplayName;
-                                        pst_convert(inboxfolder, folderInfo, personalStorage, client, current_path);
+                                        pst_convert(pst_folder, folderInfo, personalStorage, client, current_path);
                                     }
                                     fldr_count++;
                                     prgrsbr_overall.Value = fldr_count;
@@ -2194,21 +2194,21 @@ namespace Office365_Backup_and_Restore
         }
 
         /// <summary>
-        /// Copies the selected children of folderInfo into the PST under inboxfolder. A child is
+        /// Copies the selected children of folderInfo into the PST under pst_folder. A child is
         /// handled only when "current_path1\Child" equals a pst_path entry exactly, for example
         /// "user\Inbox\Projects". A child that is not listed is skipped together with its whole
         /// subtree, because the recursion happens only inside a match.
         /// </summary>
-        void pst_convert(Aspose.Email.Storage.Pst.FolderInfo inboxfolder, ExchangeFolderInfo folderInfo, PersonalStorage personalStorage, Aspose.Email.Clients.Exchange.WebService.IEWSClient client, string current_path1)
+        void pst_convert(Aspose.Email.Storage.Pst.FolderInfo pst_folder, ExchangeFolderInfo folderInfo, PersonalStorage personalStorage, Aspose.Email.Clients.Exchange.WebService.IEWSClient client, string parent_path)
         {
             Aspose.Email.Storage.Pst.FolderInfo fldr_chk;
             ExchangeFolderInfoCollection subFolders = client.ListSubFolders(folderInfo.Uri);
-            // temp keeps the parent PST folder, because inboxfolder is reassigned to each matched
-            // child.
-            Aspose.Email.Storage.Pst.FolderInfo temp = inboxfolder;
+            // parent_folder keeps the parent PST folder, because pst_folder is reassigned to each
+            // matched child.
+            Aspose.Email.Storage.Pst.FolderInfo parent_folder = pst_folder;
             foreach (ExchangeFolderInfo subFolder in subFolders)
             {
-                string current_path = current_path1 + "\\" + subFolder.DisplayName;
+                string current_path = parent_path + "\\" + subFolder.DisplayName;
                 foreach (string st in global_var.pst_path)
                 {
                     if (st == current_path)
@@ -2219,15 +2219,15 @@ namespace Office365_Backup_and_Restore
                             break;
                         // The child PST folder is created only when it is missing. If it already
                         // exists, it is reused.
-                        fldr_chk = temp.GetSubFolder(subFolder.DisplayName);
+                        fldr_chk = parent_folder.GetSubFolder(subFolder.DisplayName);
                         if (fldr_chk == null)
-                            inboxfolder = temp.AddSubFolder(subFolder.DisplayName);
+                            pst_folder = parent_folder.AddSubFolder(subFolder.DisplayName);
                         else
                         {
-                            inboxfolder = temp.GetSubFolder(subFolder.DisplayName);
+                            pst_folder = parent_folder.GetSubFolder(subFolder.DisplayName);
                         }
-                        lbl_srcpath.Text = global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
-                        lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + inboxfolder.RetrieveFullPath();
+                        lbl_srcpath.Text = global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
+                        lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
                         Application.DoEvents();
                         ExchangeMessageInfoCollection messageInfos = null;
                         if (global_var.chkdate == true)
@@ -2250,7 +2250,7 @@ namespace Office365_Backup_and_Restore
                             Aspose.Email.MailMessage mailMessage = client.FetchMessage(info.UniqueUri);
                             // As in the top-level loop, a message that fails conversion is left
                             // out of the PST but still counted.
-                            try { inboxfolder.AddMessage(MapiMessage.FromMailMessage(mailMessage)); }
+                            try { pst_folder.AddMessage(MapiMessage.FromMailMessage(mailMessage)); }
                             catch { }
                             count++;
                             lbl_itmcnt.Text = count.ToString();
@@ -2260,9 +2260,9 @@ namespace Office365_Backup_and_Restore
                         // their entries must spell out every level.
                         if (subFolder.ChildFolderCount > 0)
                         {
-                            pst_convert(inboxfolder, subFolder, personalStorage, client, current_path);
+                            pst_convert(pst_folder, subFolder, personalStorage, client, current_path);
                         }
-                        current_path = current_path1;
+                        current_path = parent_path;
                         // Each matched nested folder also advances the overall bar. The bar's
                         // maximum, the pst_path count, therefore covers top-level and nested
                         // entries alike.
