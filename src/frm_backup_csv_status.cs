@@ -1458,7 +1458,6 @@ namespace Office365_Backup_and_Restore
             lbl_itmcnt.Text = "0";
             foreach (ExchangeMessageInfo message in msg_col)
             {
-                int att_count = 0;
                 while (pause)
                 {
                     System.Windows.Forms.Application.DoEvents();
