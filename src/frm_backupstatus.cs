@@ -102,8 +102,7 @@ namespace Office365_Backup_and_Restore
                 Aspose.Email.Clients.Exchange.WebService.IEWSClient client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient("https://outlook.office365.com/ews/exchange.asmx", credentials);
                 string uri = client.GetMailboxInfo().RootUri;
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);               
-                // The loop below skips entries without a backslash, so the count shown is one less
-                // than the list size.
+                // The count shown is one less than the list size.
                 lbl_foldercnt.Text = (global_var.pst_path.Count - 1).ToString();
                 prgrsbr_overall.Minimum = 0;
                 prgrsbr_overall.Maximum = global_var.pst_path.Count;
@@ -118,28 +117,22 @@ namespace Office365_Backup_and_Restore
                 // example "user\Inbox" or "user\Inbox\Projects".
                 foreach (string str in global_var.pst_path)
                 {
-                    if (str.Split('\\').Length == 2)
+                    string[] spl_path = str.Split('\\');
+                    // Only a two-part entry selects a top-level PST folder. Longer entries are
+                    // skipped here; their nested folders are reached through pst_convert.
+                    if (spl_path.Length == 2)
                     {
-                        
-                        string[] spl_path = str.Split('\\');
-                        int j = spl_path.Length;
-                        // Only a two-part entry selects a top-level PST folder. Longer entries
-                        // are skipped here; their nested folders are reached through pst_convert.
-                        if (j == 2)
+                        // GetSubFolder returns null when the name is missing. The folder is
+                        // therefore created once and reused if the same top-level name appears
+                        // again.
+                        pst_folder = personalStorage.RootFolder.GetSubFolder(spl_path[1]);
+                        if (pst_folder == null)
                         {
-                            // GetSubFolder returns null when the name is missing. The folder is
-                            // therefore created once and reused if the same top-level name appears
-                            // again.
-                            pst_folder = personalStorage.RootFolder.GetSubFolder(spl_path[1]);
-                            if (pst_folder == null)
-                            {
 
-                                lbl_foldernm.Text = spl_path[1];
-                                pst_folder = personalStorage.RootFolder.AddSubFolder(spl_path[1]);
-                            }
+                            lbl_foldernm.Text = spl_path[1];
+                            pst_folder = personalStorage.RootFolder.AddSubFolder(spl_path[1]);
                         }
                         
-                        // pst_folder has been set by this entry.
                         lbl_srcpath.Text = global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
                         lbl_destnspath.Text = global_var.save_path + global_var.user_name + "\\" + pst_folder.RetrieveFullPath();
                         Application.DoEvents();
