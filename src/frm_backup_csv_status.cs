@@ -556,7 +556,6 @@ namespace Office365_Backup_and_Restore
                         builder.InternalDate.Since(global_var.frmdt);
 
                         MailQuery query = builder.GetQuery();
-                        ExchangeMessageInfoCollection msg_col = global_var.client.ListMessages(mailboxInfo.InboxUri, query, false);
                         int j = 1;
                         int dup_c = 0;
                         foreach (ExchangeFolderInfo folderInfo in folderInfoCollection)// list of all folders
@@ -2489,18 +2488,6 @@ namespace Office365_Backup_and_Restore
                         }
                     }
 
-                    ExchangeQueryBuilder builder = new ExchangeQueryBuilder();
-                    // Set search conditions
-                    DateTime frmdt = global_var.frmdt;
-                    DateTime todt = global_var.todt;
-
-                    builder.InternalDate.Before(todt);
-                    builder.InternalDate.Since(frmdt);
-
-
-                    MailQuery query = builder.GetQuery();
-
-                    ExchangeMessageInfoCollection messages = client.ListMessages(client.MailboxInfo.InboxUri, query, false);
 
                     //EXPORT to EML
                     if (global_var.eml_chk == true && global_var.cmb_chk == "Subject")

@@ -440,7 +440,6 @@ namespace Office365_Backup_and_Restore
                         mailQuery.InternalDate.Before(global_var.todt);
                         mailQuery.InternalDate.Since(global_var.frmdt);
                         MailQuery query = mailQuery.GetQuery();
-                        ExchangeMessageInfoCollection messageInfos = client.ListMessages(client.MailboxInfo.InboxUri, query, false);
                         int i = 0;
                         foreach (ExchangeFolderInfo folderInfo in folderInfos)
                         {
