@@ -197,10 +197,10 @@ namespace Office365_Backup_and_Restore
 
 
         /// <summary>
-        /// Runs on the worker thread. For each id in global_var.user_ids it runs every enabled format
-        /// in a fixed order: PST, MSG, EML, EMLX, MBOX, PDF. Each block sets global_var.save_path
-        /// before calling its helpers, which read it. Each block ends with its own completion box,
-        /// so 3 users with 2 formats show 6 boxes. An exception not caught inside a block leaves
+        /// Runs on the worker thread. For each id in global_var.user_ids it runs every enabled
+        /// format in a fixed order: PST, MSG, EML, EMLX, MBOX, PDF. Each block sets
+        /// global_var.save_path before calling its helpers, which read it. Each block ends with its
+        /// own completion box, so 3 users with 2 formats show 6 boxes. An exception not caught inside a block leaves
         /// DoWork and ends the whole run; RunWorkerCompleted_1 still runs afterwards.
         /// </summary>
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
@@ -744,7 +744,8 @@ namespace Office365_Backup_and_Restore
                         j++;
 
                     }
-                    // With email_att_embed on, the per-user Attachments folder is removed at the end.
+                    // With email_att_embed on, the per-user Attachments folder is removed at the
+                    // end.
                     // Directory.Delete without the recursive flag throws IOException if a
                     // subdirectory is still inside.
                     if (global_var.email_att_embed == true)
@@ -1382,10 +1383,10 @@ namespace Office365_Backup_and_Restore
         /// PDF export for one folder and, recursively, its subfolders. Each message is rendered to
         /// HTML in a temp folder, read back, and converted from an HTML string to PDF with NReco.
         /// The PDF is written to exportPath with the same "(n)" collision suffix as the other
-        /// formats. Attachments depend on two flags. With email_att_embed false they are saved only
-        /// under the Attachments folder. With email_att_embed true a copy also goes to tmp; email_optn_all
-        /// true then embeds them into that message's PDF, while email_optn_all false also saves them
-        /// under Attachments for the folder-level merge.
+        /// formats. Attachments depend on two flags. With email_att_embed false they are saved
+        /// only under the Attachments folder. With email_att_embed true a copy also goes to tmp;
+        /// email_optn_all true then embeds them into that message's PDF, while email_optn_all false
+        /// also saves them under Attachments for the folder-level merge.
         /// </summary>
         private void emlListMessagesInFolder_html(IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder, string user_id)
         {
@@ -1520,8 +1521,8 @@ namespace Office365_Backup_and_Restore
 
                         foreach (Attachment attch in msg1.Attachments)
                         {
-                            // With email_att_embed false, attachments are kept only as loose files in
-                            // the Attachments folder.
+                            // With email_att_embed false, attachments are kept only as loose files
+                            // in the Attachments folder.
                             if (global_var.email_att_embed == false)
                             {
                                 attch.Save(att_path + attch.Name.Replace(":", ""));

@@ -281,9 +281,9 @@ namespace Office365_Backup_and_Restore
                 // folders are reached by the recursive helpers.
                 ExchangeFolderInfoCollection folderInfos = client.ListSubFolders(uri);                
                 lbl_foldercnt.Text = global_var.selected_folders.Count.ToString();
-                // Each top-level folder is processed once for every selected_folders entry equal to its display
-                // name. The stop check breaks only the inner loop; the outer loop keeps scanning
-                // but breaks again at every later match, so nothing more is written.
+                // Each top-level folder is processed once for every selected_folders entry equal to
+                // its display name. The stop check breaks only the inner loop; the outer loop keeps
+                // scanning but breaks again at every later match, so nothing more is written.
                 foreach (ExchangeFolderInfo folderInfo in folderInfos)
                 {
                     foreach (string st in global_var.selected_folders)
@@ -613,8 +613,8 @@ namespace Office365_Backup_and_Restore
 
         }
         /// <summary>
-        /// Adds folderInfo to fc when its display name is in selected_folders, then descends into every child
-        /// whether or not the child is selected. A selected folder below an unselected one is still
+        /// Adds folderInfo to fc when its display name is in selected_folders, then descends into
+        /// every child whether or not the child is selected. A selected folder below an unselected one is still
         /// found. Any listing error ends the descent of that branch without notice.
         /// </summary>
         void ListSubFolders(Aspose.Email.Clients.Exchange.WebService.IEWSClient client, ExchangeFolderInfo folderInfo)
@@ -659,8 +659,8 @@ namespace Office365_Backup_and_Restore
         /// recurses into the children with this folder's path as their root. The disk tree
         /// therefore mirrors the mailbox: "user\Inbox", then "user\Inbox\Projects". A directory is
         /// created for every folder visited, selected or not. Messages are written only when the
-        /// display name equals an selected_folders entry, so a nested folder that shares a selected name is
-        /// exported too.
+        /// display name equals a selected_folders entry, so a nested folder that shares a selected
+        /// name is exported too.
         /// </summary>
         void ListMessagesInFolder(Aspose.Email.Clients.Exchange.WebService.IEWSClient client, ExchangeFolderInfo folderInfo, string rootFolder)
         {
@@ -673,7 +673,8 @@ namespace Office365_Backup_and_Restore
             {
                 if (st == folderInfo.DisplayName)
                 {
-                    // prgs moves once per matching selected_folders entry, before any message is read.
+                    // prgs moves once per matching selected_folders entry, before any message is
+                    // read.
                     prgs++;
                     ExchangeMessageInfoCollection messageInfos = null;
                     if (global_var.chkdate == true)
@@ -2187,7 +2188,7 @@ namespace Office365_Backup_and_Restore
 
         /// <summary>
         /// Copies the selected children of folderInfo into the PST under pst_folder. A child is
-        /// handled only when "current_path1\Child" equals a pst_path entry exactly, for example
+        /// handled only when "parent_path\Child" equals a pst_path entry exactly, for example
         /// "user\Inbox\Projects". A child that is not listed is skipped together with its whole
         /// subtree, because the recursion happens only inside a match.
         /// </summary>
